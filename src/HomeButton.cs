@@ -1,0 +1,11 @@
+using UnityEngine;
+using DG.Tweening;
+using TMPro;
+
+/// <summary>
+/// Adds nothing to BottomBarButton; all behaviour is inherited.
+/// </summary>
+public class HomeButton : BottomBarButton
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No members of its own; relies entirely on Popup.
+/// </summary>
+public class SchoolPopup : Popup {
+
+}

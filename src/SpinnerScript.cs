@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class SpinnerScript : MonoBehaviour {
+
+	private RectTransform rt;
+
+    void Start () {
+        rt = GetComponent<RectTransform>();
+    }
+
+    /// <summary>
+    /// Runs per physics step, so spin speed follows the fixed timestep, not frame rate.
+    /// </summary>
+    void FixedUpdate () {
+        rt.Rotate(new Vector3(0, 0, rt.rotation.z - 10f));
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute carrying no data of its own.
+/// </summary>
+public class UniqueIdentifierAttribute : PropertyAttribute
+{
+}
