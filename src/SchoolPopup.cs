@@ -1,4 +1,5 @@
 using UnityEngine;
+using QuataVik;
 
 /// <summary>
 /// No members of its own; relies entirely on Popup.

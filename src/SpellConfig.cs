@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using QuataVik;
 
 /// <summary>
 /// Asset for one spell. spellType names the Spell class to create.

@@ -38,7 +38,7 @@ public class SpellRegistryHelper
         {
             if (config.id == id)
             {
-                return Activator.CreateInstance(Type.GetType(config.spellType), config) as Spell;
+                return Activator.CreateInstance(Type.GetType(config.spellType), new object[] { config }) as Spell;
             }
         }
         return null;

@@ -7,6 +7,7 @@ namespace QuataVik
     {
         ForceShow,
         High,
-        Low
+        Low,
+        Instant
     }
 }
