@@ -177,8 +177,8 @@ public static class Host
     }
 
     /// <summary>
-    /// The screen: the text of every active, non-empty label under path (all roots when null),
-    /// one line each with its object path.
+    /// The screen: the text of every non-empty label under path (all roots when null) that is
+    /// active and not faded out by a canvas group, one line each with its object path.
     /// </summary>
     public static string Show(string path = null)
     {
@@ -186,7 +186,7 @@ public static class Host
             ? Engine.RootObjects.ToList().SelectMany(o => Walk(o.name, o))
             : Walk(path, Find(path));
         var lines = new List<string>();
-        foreach (var pair in objects.Where(p => p.Value.activeInHierarchy))
+        foreach (var pair in objects.Where(p => p.Value.activeInHierarchy && !FadedOut(p.Value.transform)))
         {
             string text = pair.Value.GetComponent<TextMeshProUGUI>()?.text ?? pair.Value.GetComponent<TextMeshPro>()?.text ?? pair.Value.GetComponent<Text>()?.text;
             if (!string.IsNullOrEmpty(text))
@@ -195,6 +195,11 @@ public static class Host
             }
         }
         return string.Join(Environment.NewLine, lines);
+    }
+
+    private static bool FadedOut(Transform t)
+    {
+        return t != null && (t.GetComponent<CanvasGroup>()?.alpha == 0 || FadedOut(t.parent));
     }
 
     /// <summary>

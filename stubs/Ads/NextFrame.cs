@@ -1,5 +1,5 @@
-// Stand-in helper (no vendor counterpart): lets the store, ad network and other outside
-// services of stubs/ answer one frame after a call, as the real services answer asynchronously.
+// Stand-in helper (no vendor counterpart): lets the store and the ad network of stubs/ answer one
+// frame after a call, as the real services answer asynchronously.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
