@@ -31,6 +31,8 @@ public class Board : MonoBehaviour
     {
         // Lean Touch raises OnFingerSet every frame a finger is down.
         LeanTouch.OnFingerSet += OnFingerSwipe;
+        // A lifted finger ends the swipe, so the next touch can hit the same tile again.
+        LeanTouch.OnFingerUp += finger => currentSelectedTile = null;
         StartCoroutine("UpdateTileReference");
     }
 

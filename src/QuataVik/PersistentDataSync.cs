@@ -34,17 +34,22 @@ namespace QuataVik
         }
 
         /// <summary>
-        /// Read on first use; a new save when none exists. The previous session's last save
+        /// Read on first use; a new save, written at once, when none exists. The previous session's last save
         /// becomes the logout instant, so later saves of this session keep the time away.
         /// </summary>
         public GameData GameData()
         {
             if (gameData == null)
             {
-                gameData = File.Exists(FilePath()) ? JsonConvert.DeserializeObject<GameData>(File.ReadAllText(FilePath())) : new GameData();
+                bool saved = File.Exists(FilePath());
+                gameData = saved ? JsonConvert.DeserializeObject<GameData>(File.ReadAllText(FilePath())) : new GameData();
                 gameData.lastLoginTime = DateTime.Now;
-                gameData.lastLogoutTime = gameData.lastSaveTime == default(DateTime) ? gameData.lastLoginTime : gameData.lastSaveTime;
+                gameData.lastLogoutTime = saved ? gameData.lastSaveTime : gameData.lastLoginTime;
                 gameData.Initialize();
+                if (!saved)
+                {
+                    SaveData();
+                }
             }
             return gameData;
         }
