@@ -35,8 +35,14 @@ public class AdsDispenser : MonoBehaviour
         return RewardedVideoNetwork.IsReady();
     }
 
+    /// <summary>
+    /// Callers set their handlers after this call, so an earlier caller's handlers are dropped
+    /// here rather than run for a later caller's video.
+    /// </summary>
     public void ShowIronsourceRewardedVideo()
     {
+        onRewardPlayer = null;
+        onVideoAdFailed = null;
         RewardedVideoNetwork.Show(OnVideoResult);
     }
 

@@ -35,11 +35,15 @@ public class AppSettings : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns how long the app stayed paused.
+    /// Returns how long the app stayed paused. The pause becomes the last logout, so the offline
+    /// rules run after a long pause count the pause, not the launch's time away.
     /// </summary>
     public TimeSpan UnpauseApp()
     {
-        return PersistentDataSync.Instance.TimeSpanSinceDateTimeWithKey(pauseDateName);
+        GameData data = PersistentDataSync.Instance.GameData();
+        data.lastLoginTime = DateTime.Now;
+        data.lastLogoutTime = PersistentDataSync.Instance.GetDateTimeWithName(pauseDateName);
+        return PersistentDataSync.Instance.TimeSpanSinceLastLogout();
     }
 
     public void SendEmailToUs()
