@@ -56,26 +56,17 @@ public class OfflineAdsTests
         return ((RectTransform)Host.Find(Offer).transform).anchoredPosition.x == 0;
     }
 
-    [Fact]
-    public void WelcomeBackSimulatesOneLevelPerFourMinutesAway()
+    [Theory]
+    [InlineData(100, 30, "offline for 1h 40m, beating 25 levels", 1)]
+    [InlineData(1000, 125, "Max offline farming 8h, you beat 120 levels", 8)]
+    public void WelcomeBackSimulatesOneLevelPerFourMinutesAwayUpToEightHours(double minutes, int level, string message, int gems)
     {
-        Relaunch(5, true, 100);
+        Relaunch(5, true, minutes);
 
-        Assert.Equal(30, GameController.Instance.player.data.Level);
+        Assert.Equal(level, GameController.Instance.player.data.Level);
         string screen = Host.Show(Popup);
-        Assert.Contains("offline for 1h 40m, beating 25 levels", screen);
-        Assert.Contains("name=\"gem\"> 1", screen);
-    }
-
-    [Fact]
-    public void WelcomeBackCapsTheTimeAwayAtEightHours()
-    {
-        Relaunch(5, true, 1000);
-
-        Assert.Equal(125, GameController.Instance.player.data.Level);
-        string screen = Host.Show(Popup);
-        Assert.Contains("Max offline farming 8h, you beat 120 levels", screen);
-        Assert.Contains("name=\"gem\"> 8", screen);
+        Assert.Contains(message, screen);
+        Assert.Contains("name=\"gem\"> " + gems, screen);
     }
 
     [Fact]
@@ -87,47 +78,27 @@ public class OfflineAdsTests
         Assert.Equal("", Host.Show("ForegroundCanvas"));
     }
 
-    [Fact]
-    public void CollectingPaysTheCoinsForTheTimeAway()
+    /// <summary>
+    /// Collecting pays the coins; doubling with a watched ad pays twice the coins, the gems and a
+    /// VIP fill; a failed ad pays the plain coins only.
+    /// </summary>
+    [Theory]
+    [InlineData("DontDouble", false, 1, 0, 0)]
+    [InlineData("Double", false, 2, 3, 1)]
+    [InlineData("Double", true, 1, 0, 0)]
+    public void WelcomeBackPaysTheCoinsForTheTimeAway(string button, bool failAd, int factor, int gems, int vipFill)
     {
-        Relaunch(5, false, 100);
+        Relaunch(5, false, 190);
+        RewardedVideoNetwork.failAds = failAd;
         double coins = TestGame.Coins();
 
-        Host.Call(Popup, "DontDouble");
+        Host.Call(Popup, button);
         Host.Wait(2);
 
-        Assert.Equal(coins + Fps() * AwaySeconds(), TestGame.Coins(), 6);
-        Assert.Equal(0, Gems());
+        Assert.Equal(coins + factor * Fps() * AwaySeconds(), TestGame.Coins(), 6);
+        Assert.Equal(gems, Gems());
+        Assert.Equal(vipFill, TestGame.Data().vipData.fillLevel);
         Assert.Equal("", Host.Show("ForegroundCanvas"));
-    }
-
-    [Fact]
-    public void DoublingWithAnAdPaysTwiceTheCoinsAndTheGems()
-    {
-        Relaunch(5, false, 190);
-        double coins = TestGame.Coins();
-
-        Host.Call(Popup, "Double");
-        Host.Wait(2);
-
-        Assert.Equal(coins + 2 * Fps() * AwaySeconds(), TestGame.Coins(), 6);
-        Assert.Equal(3, Gems());
-        Assert.Equal(1, TestGame.Data().vipData.fillLevel);
-    }
-
-    [Fact]
-    public void AFailedDoublingAdPaysThePlainCoinsOnly()
-    {
-        Relaunch(5, false, 190);
-        RewardedVideoNetwork.failAds = true;
-        double coins = TestGame.Coins();
-
-        Host.Call(Popup, "Double");
-        Host.Wait(2);
-
-        Assert.Equal(coins + Fps() * AwaySeconds(), TestGame.Coins(), 6);
-        Assert.Equal(0, Gems());
-        Assert.Equal(0, TestGame.Data().vipData.fillLevel);
     }
 
     [Fact]
