@@ -102,8 +102,8 @@ public class PrestigeHandler
 
     public double TurnCoinsToPrestigeCurrency(double coins)
     {
-        // Example: 1e10 coins gives log 10, and 10^3.5 / 5 is about 632. Exactly 1 coin gives 0.
-        return Math.Pow(Math.Log(coins, 10), 3.5) / 5.0;
+        // Example: 1e10 coins gives log 10, and 10^3.5 / 5 is about 632. One coin or less gives 0.
+        return Math.Pow(Math.Log(Math.Max(coins, 1), 10), 3.5) / 5.0;
     }
 
     public double Multiplier()

@@ -38,14 +38,16 @@ public class SpellSchoolUpgradePanel : MonoBehaviour
         // Lock text names the spell and level that unlock this school.
         lockLabel.text = string.Format("Require {0} level {1}", school.requirement.spellConfig.spellName, school.requirement.level);
 
-        // Any Type_1 balance change re-evaluates the lock state.
+        // Any Type_1 balance change or newly unlocked school re-evaluates the lock state.
         Wallet.Instance.onCurrencyType1Update += UpdateView;
+        GameController.Instance.player.spellBook.onUnlockedSchool += UpdateView;
         UpdateView();
     }
 
     private void OnDestroy()
     {
         Wallet.Instance.onCurrencyType1Update -= UpdateView;
+        GameController.Instance.player.spellBook.onUnlockedSchool -= UpdateView;
     }
 
     private void OnStop()
@@ -73,6 +75,10 @@ public class SpellSchoolUpgradePanel : MonoBehaviour
 
     private void UpdateDescription()
     {
+        levelLabel.text = SpellSchoolUpgradeHelper.GetLevel(school).ToString();
+        descriptionLabel.text = school.description;
+        priceLabel.text = Wallet.Instance.GetCurrencyIconAssets60ToString(CurrencyType.Type_1) + " " + BigNumberHelper.ToString(SpellSchoolUpgradeHelper.CostNextUpgrade(school));
+        Affordability();
     }
 
     private void Affordability()

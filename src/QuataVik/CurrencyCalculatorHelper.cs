@@ -70,8 +70,9 @@ namespace QuataVik
 
             TimeSpan timeToDeactivatePotion = PersistentDataSync.Instance.GetTimeSpanWithName(potionCoins.timer_name);
             TimeSpan timeOffline = PersistentDataSync.Instance.TimeSpanSinceLastLogout();
-            // Potion time left after the absence; a positive value means the potion outlasted it.
-            TimeSpan timeActive = timeToDeactivatePotion - timeOffline;
+            // Potion time left after the absence (PotionsManager took the absence off the timer
+            // at launch); a positive value means the potion outlasted it.
+            TimeSpan timeActive = timeToDeactivatePotion;
 
             if (timeActive.TotalSeconds > 0)
             { 
