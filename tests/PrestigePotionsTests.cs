@@ -280,7 +280,9 @@ public class PrestigePotionsTests
         Assert.False(PotionsUpgradeHelper.IsActive("PotionMageStaff"));
         Assert.True(PotionsUpgradeHelper.IsActive("PotionCoins"));
         Assert.InRange(PersistentDataSync.Instance.GetTimeSpanWithName("potion_coins_timer").TotalMinutes, 19.9, 20);
-        double share = GameController.Instance.gameLevel.world.FarmingPerSecond() * 40 * 60;
-        Assert.Contains(BigNumberHelper.ToString(share * 2), Host.Show("ForegroundCanvas/WelcomeBackPopup/coinsLabel"));
+        // The coins of the time away and, as the potion outlasted it, as much again.
+        double perSecond = GameController.Instance.gameLevel.world.FarmingPerSecond();
+        Host.Call("ForegroundCanvas/WelcomeBackPopup", "DontDouble");
+        Assert.InRange(TestGame.Coins(), perSecond * 4800, perSecond * 4802);
     }
 }
