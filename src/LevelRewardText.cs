@@ -12,6 +12,7 @@ public class LevelRewardText : MonoBehaviour
     private void Start()
     {
         GameController.Instance.gameLevel.onLevelStart += UpdateLabel;
+        UpdateLabel();
     }
 
     public void UpdateLabel()

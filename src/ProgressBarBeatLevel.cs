@@ -64,7 +64,7 @@ public class ProgressBarBeatLevel : MonoBehaviour
             // clamped at 0 when time runs out.
             var progress = Mathf.Max(0, gameLevel.currentTime / 10);
             progressBarForeground.rectTransform.sizeDelta = new Vector2(progress * barWidth, progressBarForeground.rectTransform.rect.height);
-            timerLabel.text = gameLevel.currentTime.ToString("0.0") + "s";
+            timerLabel.text = Mathf.Max(0, gameLevel.currentTime).ToString("0.0") + "s";
         }
 
         // Reached only when time runs out, not when stopped by onLevelStop.
