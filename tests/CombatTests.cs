@@ -29,12 +29,27 @@ public class CombatTests
         return Pool.enemies.ToDictionary(e => e, e => e.health.currentHp);
     }
 
+    private static List<Enemy> HitEnemies(Dictionary<Enemy, double> before)
+    {
+        return before.Keys.Where(e => e.health.currentHp < before[e]).ToList();
+    }
+
     /// <summary>
     /// The tiles whose enemy lost health since the snapshot, as "x,y".
     /// </summary>
     private static List<string> Hit(Dictionary<Enemy, double> before)
     {
-        return before.Keys.Where(e => e.health.currentHp < before[e]).Select(e => e.position.x + "," + e.position.y).OrderBy(p => p).ToList();
+        return HitEnemies(before).Select(e => e.position.x + "," + e.position.y).OrderBy(p => p).ToList();
+    }
+
+    /// <summary>
+    /// A tap on the slot, then on the spell list's panel (in registry order, Mage Staff first).
+    /// </summary>
+    private static void SelectSpell(int slot, int panel)
+    {
+        Host.Click(Home + "SpellSlots/Slot" + slot);
+        Host.Wait(0.5);
+        Host.Call(Home + "SpellList/content/SpellUpgradePanel(Clone)[" + panel + "]", "SelectSpell");
     }
 
     private static void SetUpgrade(string spellId, int level)
@@ -104,22 +119,20 @@ public class CombatTests
 
         // A Poison Cloud left in the locked slot would hit every enemy; slot 1 keeps the empty spell.
         Game.player.data.SetSpell(3, "PoisonCloud");
-        Host.Click(Home + "SpellSlots/Slot0");
-        Host.Call(Home + "SpellList/content/SpellUpgradePanel(Clone)[3]", "SelectSpell");
+        SelectSpell(0, 3);
         Host.Wait(3);
 
         // Choosing Fireball restarts the level: Electrocute, due in a second, is not cast until
         // the new level has run its first cast time.
         var before = Health();
-        Host.Click(Home + "SpellSlots/Slot2");
-        Host.Call(Home + "SpellList/content/SpellUpgradePanel(Clone)[2]", "SelectSpell");
+        SelectSpell(2, 2);
         Assert.Equal(new[] { "Electrocute", "EmptySpell", "Fireball", "PoisonCloud" }, Game.player.data.spellInventory);
         Host.Wait(3.5);
         Assert.Empty(Hit(before));
         Assert.All(Pool.enemies, e => Assert.Equal(e.health.initialHp, e.health.currentHp));
 
         // Map 2: Electrocute hits the weakest, (0,1); Fireball the 3x3 centre, (2,1) and (2,3).
-        var times = new Dictionary<string, List<double>> { ["0,1"] = new List<double>(), ["2,1"] = new List<double>(), ["4,1"] = new List<double>() };
+        var times = new[] { "0,1", "2,1", "4,1" }.ToDictionary(t => t, t => new List<double>());
         for (int frame = 0; frame < 5 / Host.FrameTime; frame++)
         {
             before = Health();
@@ -171,13 +184,13 @@ public class CombatTests
             // Three tiles in a row: the hits share a row and span at most two columns apart.
             before = Health();
             Game.player.spellBook.GetSpell("GiantStomp").Execute(Pool);
-            List<Enemy> stomped = before.Keys.Where(e => e.health.currentHp < before[e]).ToList();
+            List<Enemy> stomped = HitEnemies(before);
             Assert.True(stomped.Select(e => e.position.y).Distinct().Count() <= 1);
             Assert.True(stomped.Count == 0 || stomped.Max(e => e.position.x) - stomped.Min(e => e.position.x) <= 2);
 
             before = Health();
             Game.player.spellBook.GetSpell("Avalanche").Execute(Pool);
-            List<Enemy> buried = before.Keys.Where(e => e.health.currentHp < before[e]).ToList();
+            List<Enemy> buried = HitEnemies(before);
             Assert.True(buried.Count <= 1 || buried.Max(e => e.position.x) - buried.Min(e => e.position.x) <= 1 && buried.Max(e => e.position.y) - buried.Min(e => e.position.y) <= 1);
         }
     }
@@ -199,7 +212,7 @@ public class CombatTests
         Assert.True(DG.Tweening.DOTween.IsTweening(Host.Find(Home + "WorldInfo/levelLabel/label").transform));
         Host.Wait(2);
         Assert.False(slot.locked);
-        Assert.InRange(float.Parse(Host.Show(Home + "LevelTimer").Split(": ")[1].TrimEnd('s'), System.Globalization.CultureInfo.InvariantCulture), 8, 9.5);
+        Assert.Matches(@": [89]\.\ds$", Host.Show(Home + "LevelTimer"));
         Assert.Contains(BigNumberHelper.ToString(Game.gameLevel.world.CurrencyReward()), Host.Show(Home + "LevelReward"));
 
         TestGame.ClearLevel();
@@ -324,24 +337,24 @@ public class CombatTests
     public void FloatingLabelsAndSpellEffectsComeFromPoolsAndGoBack()
     {
         TestGame.Start();
+        GameObject board = Host.Find("Board");
         Host.Tap(1, 1);
         GameObject label = Host.Find("FloatingNumberLabel(Clone)");
         Assert.True(label.activeSelf);
-        Assert.Equal(1, Host.Find("Board").GetComponentsInChildren<Lean.Touch.LeanDestroy>().Length);
+        Assert.Single(board.GetComponentsInChildren<LeanDestroy>());
 
         Host.Wait(1);
         Assert.False(label.activeSelf);
-        Assert.Empty(Host.Find("Board").GetComponentsInChildren<Lean.Touch.LeanDestroy>());
+        Assert.Empty(board.GetComponentsInChildren<LeanDestroy>());
 
         Host.Tap(3, 1);
         Assert.True(label.activeSelf);
 
         Game.player.spellBook.GetSpell("GiantStomp").Execute(Pool);
         Game.player.spellBook.GetSpell("ArcaneClaws").Execute(Pool);
-        Assert.NotNull(Host.Find("Board").GetComponentInChildren<GianStompScript>());
-        Assert.NotNull(Host.Find("Board").GetComponentInChildren<ArcaneClawsScript>());
+        Assert.NotNull(board.GetComponentInChildren<GianStompScript>());
+        Assert.NotNull(board.GetComponentInChildren<ArcaneClawsScript>());
         Host.Wait(1);
-        Assert.Null(Host.Find("Board").GetComponentInChildren<GianStompScript>());
-        Assert.Null(Host.Find("Board").GetComponentInChildren<ArcaneClawsScript>());
+        Assert.Empty(board.GetComponentsInChildren<LeanDestroy>());
     }
 }
