@@ -15,10 +15,11 @@ public class MagePopup : Popup
     [SerializeField] private SelectMageButton selectButtonPrefab;
         
     /// <summary>
-    /// Static, so the chosen step carries over to every later MagePopup, and Initialize only
-    /// displays it.
+    /// The spell book's step, so the spell panel (priced with SpellBook.spellUpgradeMultiplier)
+    /// and the skill panel buy the same step; it carries over to every later MagePopup, and
+    /// Initialize only displays it.
     /// </summary>
-    public static int spellUpgradeMultiplier = 1;
+    public static int spellUpgradeMultiplier { get { return SpellBook.spellUpgradeMultiplier; } set { SpellBook.spellUpgradeMultiplier = value; } }
     private MageConfig config;
 
     public void SetIndex(int index)

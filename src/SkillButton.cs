@@ -27,6 +27,8 @@ public class SkillButton : MonoBehaviour {
 	void Start() {
 		Wallet.Instance.onCurrencyType0Update += Affordability;
 		GameController.Instance.prestigeHandler.onPrestige += UpdateSkill;
+		// A level bought here or in a mage popup, or a new Skill Mastery discount, redraws every button.
+		GameController.Instance.player.skillBook.onSkillbookUpdated += UpdateSkill;
 
 		// Skill must be fetched before Affordability and UpdateSkill, which both read it.
 		skill = GameController.Instance.player.skillBook.GetSkill(config.id);
@@ -71,7 +73,7 @@ public class SkillButton : MonoBehaviour {
 			int level = skill.GetLevel() + SkillBook.skillUpgradeMultiplier;
 			skill.SetLevel(level);
 
-			UpdateSkill();
+			GameController.Instance.player.skillBook.OnSkillbookUpdate();
 		}
 	}
 }

@@ -106,6 +106,9 @@ public class SpellListScript : MonoBehaviour
         // The panel is placed before the animation so it always opens in the shown spot.
         rectTransform.localPosition = shownPosition;
         currentIndexSelected = index;
+        // The step may have changed in a mage popup, which shares it.
+        multiplierLabel.text = "x" + SpellBook.spellUpgradeMultiplier.ToString();
+        UpdateViews();
         
         gradient.Show(0.5f);
         // A tween already running on the panel is left alone instead of restarting the animation.
@@ -137,12 +140,12 @@ public class SpellListScript : MonoBehaviour
             TutorialAssistant.Instance.ShowTutorialById("upgrade_spell_magic_missile", null);
         }
 
-        // Between highest levels 50 and 54, prompt for Fireball, or mark the hint as seen if
-        // Fireball is already equipped.
+        // Between highest levels 50 and 54, prompt for Fireball (hint and hand, until played), or
+        // mark the hint as seen if Fireball is already equipped.
         if (GameController.Instance.player.data.highestLevelReached >= 50 &&
             GameController.Instance.player.data.highestLevelReached < 55)
         {
-            if (!GameController.Instance.player.data.ContainSpell(fireball.id))
+            if (!GameController.Instance.player.data.ContainSpell(fireball.id) && !TutorialAssistant.Instance.IsTutorialPlayed("select_spell_fireball"))
             {
                 TutorialAssistant.Instance.ShowTutorialById("select_spell_fireball", null);
                 TutorialAssistant.Instance.SetHandParent(transform);

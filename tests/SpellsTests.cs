@@ -1,0 +1,371 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using QuataVik;
+using UnityEngine;
+using Xunit;
+
+public class SpellsTests
+{
+    private const string Home = "Canvas/Pages/Content/Home/";
+    private const string List = Home + "SpellList/";
+    // Cards in registry order: [0] Mage Staff, [1] Magic Missile, [2] Fireball.
+    private const string Card = List + "content/SpellUpgradePanel(Clone)";
+    private const string Skills = "Canvas/Pages/Content/Laboratory/Skills/SkillButton(Clone)";
+    private const string Mage = "ForegroundCanvas/MagePopup";
+
+    /// <summary>
+    /// A player whose save has reached that level with those coins, launched again on it.
+    /// </summary>
+    private static string Launch(int highest, double coins, int level = 1)
+    {
+        string folder = TestGame.Start();
+        TestGame.Data().playerData.Level = level;
+        TestGame.Data().playerData.highestLevelReached = highest;
+        Wallet.Instance.AddCurrency(CurrencyType.Type_0, coins);
+        PersistentDataSync.Instance.SaveData();
+        Host.Boot(folder);
+        Host.Wait(1);
+        return folder;
+    }
+
+    private static void OpenList(int slot)
+    {
+        Host.Click(Home + "SpellSlots/Slot" + slot);
+        Host.Wait(1);
+    }
+
+    private static float Alpha(string path)
+    {
+        return Host.Find(path).GetComponent<CanvasGroup>().alpha;
+    }
+
+    private static Spell Spell(string id)
+    {
+        return GameController.Instance.player.spellBook.GetSpell(id);
+    }
+
+    private static Skill Skill(string name)
+    {
+        return GameController.Instance.player.skillBook.GetSkillByName(name);
+    }
+
+    /// <summary>
+    /// The damage one tap deals to the enemy with the most health left.
+    /// </summary>
+    private static double Tap()
+    {
+        Enemy enemy = GameController.Instance.gameLevel.pool.GetHighestHpEnemy();
+        double hp = enemy.health.currentHp;
+        Host.Tap(enemy.position.x, enemy.position.y);
+        return hp - enemy.health.currentHp;
+    }
+
+    /// <summary>
+    /// An item that pins the crit roll: +100% crit chance.
+    /// </summary>
+    private static Item CritRing()
+    {
+        return new Item(ItemType.Common) { properties = new List<ItemProperty> { new ItemProperty(ItemPropertyType.CritChance, 100) } };
+    }
+
+    [Fact]
+    public void SelectingASpellForAnOpenSlotPutsItThereAndTheSlotCastsIt()
+    {
+        string folder = Launch(7, 0);
+        EnemiesPool pool = GameController.Instance.gameLevel.pool;
+
+        OpenList(0);
+        Assert.Equal(1, Alpha(List.TrimEnd('/')));
+        Assert.Equal(0.5f, Alpha(List + "gradient/canvas"));
+        Host.Call(Card + "[1]", "SelectSpell");
+        Host.Wait(1.5);
+
+        Assert.Equal("MagicMissile", TestGame.Data().playerData.GetSpellIdAtIndex(0));
+        Assert.Contains("MagicMissile", File.ReadAllText(Path.Combine(folder, "gamedata.json")));
+        Assert.Equal(0, Alpha(List.TrimEnd('/')));
+        Assert.Equal(0, Alpha(List + "gradient/canvas"));
+        Assert.Equal("Selected", Host.Find(Card + "[1]/selectButton/selectButtonLabel").GetComponent<TMPro.TextMeshProUGUI>().text);
+        double hp = pool.TotalEnemiesHp();
+        Host.Wait(2.5);
+        Assert.True(pool.TotalEnemiesHp() < hp);
+    }
+
+    [Fact]
+    public void ALockedSlotTellsItsLevelAndLockedOrStaffCardsCannotBeSelected()
+    {
+        Launch(7, 0);
+
+        OpenList(1);
+        Assert.Matches(">20<", Host.Show("ForegroundCanvas/SpellSlotLockedPopup"));
+        Assert.Equal(0, Alpha(List.TrimEnd('/')));
+        Host.Call("ForegroundCanvas/SpellSlotLockedPopup", "Dismiss");
+        OpenList(0);
+
+        Assert.Contains("Reach level 50", Host.Show(Card + "[2]"));
+        Assert.False(Host.Find(Card + "[2]/selectButton").activeSelf);
+        Assert.False(Host.Find(Card + "[0]/selectButton").GetComponent<ScaleDownButton>().interactable);
+        Assert.True(Host.Find(Card + "[1]/selectButton").GetComponent<ScaleDownButton>().interactable);
+    }
+
+    [Fact]
+    public void UpgradingBuysTheMultipliersLevelsForTheirSummedPriceOrNothingWithoutTheCoins()
+    {
+        Launch(7, 200);
+        Spell missile = Spell("MagicMissile");
+        var upgrade = missile.config.upgradeConfigs[0];
+        string buy = Card + "[1]/spellUpgButton";
+        OpenList(0);
+
+        Host.Call(buy, "Buy");
+        Assert.Equal(1, missile.GetLevel(upgrade.id));
+        Assert.Equal(190, TestGame.Coins(), 6);
+        Assert.Contains("DAMAGE: 15 <color=red> +5<", Host.Show(Card + "[1]/spellPropertiesLabel"));
+
+        Host.Click(List + "MultiplierButton");
+        double tenLevels = Enumerable.Range(1, 10).Sum(l => upgrade.upgradeCost * Math.Pow(upgrade.upgradeCostMultiplier, l));
+        Assert.Contains(BigNumberHelper.ToString(tenLevels), Host.Show(buy + "/priceLabel"));
+        Host.Call(buy, "Buy");
+        Assert.Equal(11, missile.GetLevel(upgrade.id));
+        Assert.Equal(190 - tenLevels, TestGame.Coins(), 6);
+        Assert.Contains("x10", Host.Show(List + "multiplierLabel"));
+
+        Host.Click(List + "MultiplierButton");
+        Assert.False(Host.Find(buy + "/button").GetComponent<ScaleDownButton>().interactable);
+        Host.Call(buy, "Buy");
+        Assert.Equal(11, missile.GetLevel(upgrade.id));
+        Assert.Equal(190 - tenLevels, TestGame.Coins(), 6);
+        Host.Click(List + "MultiplierButton");
+        Assert.Contains("x1", Host.Show(List + "multiplierLabel"));
+    }
+
+    [Fact]
+    public void PriceGrowsThroughItsThreeTiersSpellMasteryLowersItAndMilestonesMultiplyDamage()
+    {
+        Launch(7, 1000);
+        Spell missile = Spell("MagicMissile");
+        var u = missile.config.upgradeConfigs[0];
+        Func<int, double> price = level => { missile.SetLevel(u.id, level); return missile.CostNextUpgrade(u); };
+        double tier2 = Math.Pow(u.upgradeCostMultiplier, 298);
+
+        Assert.Equal(1, price(299) / (u.upgradeCost * Math.Pow(u.upgradeCostMultiplier, 299)), 9);
+        Assert.Equal(1, price(300) / (u.upgradeCost * (298 + tier2)), 9);
+        Assert.Equal(1, price(999) / (u.upgradeCost * (298 + tier2 * Math.Pow(u.upgradeCostMultiplier2, 699))), 9);
+        Assert.Equal(1, price(1001) / (u.upgradeCost * (298 + tier2 * Math.Pow(u.upgradeCostMultiplier2, 700) * Math.Pow(u.upgradeCostMultiplier3, 2))), 9);
+        Skill("Spell Mastery").SetLevel(2);
+        Assert.Equal(u.upgradeCost * (1 - 0.05) * (1 - 0.02), price(0), 4);
+        Skill("Spell Mastery").SetLevel(0);
+
+        price(24);
+        OpenList(0);
+        Assert.DoesNotContain("(x", Host.Show(Card + "[1]/spellPropertiesLabel"));
+        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Assert.Contains("DAMAGE: 260  (x2)<color=red> +10<", Host.Show(Card + "[1]/spellPropertiesLabel"));
+    }
+
+    [Fact]
+    public void ReachingTheSchoolsLevelUnlocksItOnceAndRaisesTheLibraryBadge()
+    {
+        Launch(7, 1000);
+        Spell missile = Spell("MagicMissile");
+        missile.SetLevel(missile.config.upgradeConfigs[0].id, 8);
+        int unlocks = 0;
+        GameController.Instance.player.spellBook.onUnlockedSchool += () => unlocks++;
+        GameObject badge = Host.Find("Canvas/BottomBar/LibraryButton/notification");
+        OpenList(0);
+
+        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Assert.False(SpellSchoolUpgradeHelper.IsUnlocked(missile.config.school));
+        Assert.False(badge.activeSelf);
+        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+
+        Assert.True(SpellSchoolUpgradeHelper.IsUnlocked(missile.config.school));
+        Assert.False(SpellSchoolUpgradeHelper.IsUnlocked(Spell("Fireball").config.school));
+        Assert.Equal(1, unlocks);
+        Assert.True(badge.activeSelf);
+        Assert.True(TestGame.Data().playerPreferences.GetBool("library_notification"));
+    }
+
+    [Fact]
+    public void TheSkillsTabBuysSkillsForTheirPriceWhichSkillMasteryLowers()
+    {
+        Launch(25, 400);
+        Host.Click("Canvas/BottomBar/UpgradesButton");
+        Host.Wait(1);
+        string focus = Skills + "[1]";
+
+        Assert.Equal(SkillRegistryHelper.Registry().skills.Count, Host.Find("Canvas/Pages/Content/Laboratory/Skills").GetComponentsInChildren<SkillButton>().Length);
+        Assert.False(Host.Find(Skills + "[9]/button").activeSelf);
+        Assert.True(Host.Find(focus + "/button").activeSelf);
+        Assert.DoesNotContain("Critical", Host.Show(focus));
+        Host.Call(focus, "Buy");
+        Assert.Equal(1, Skill("Focus").GetLevel());
+        Assert.Equal(350, TestGame.Coins(), 6);
+        Assert.Contains("Level</size> 1", Host.Show(focus));
+        Assert.Contains("Chance <color=#FF4500FF><b>1%", Host.Show(focus));
+
+        Host.Call(Skills + "[7]", "Buy");
+        Assert.Equal(50, TestGame.Coins(), 6);
+        double discounted = 50 * Math.Pow(1.15f, 1) * 0.95f;
+        Assert.Contains(BigNumberHelper.ToString(discounted), Host.Show(focus + "/priceLabel"));
+        Assert.False(Host.Find(focus + "/button").GetComponent<ScaleDownButton>().interactable);
+        Host.Call(focus, "Buy");
+        Assert.Equal(1, Skill("Focus").GetLevel());
+        Wallet.Instance.AddCurrency(CurrencyType.Type_0, 10);
+        Host.Call(focus, "Buy");
+        Assert.Equal(2, Skill("Focus").GetLevel());
+        Assert.Equal(60 - discounted, TestGame.Coins(), 4);
+    }
+
+    [Fact]
+    public void TapSkillsAndCritsReachTheFight()
+    {
+        Launch(4, 0, 4);
+        Assert.Equal(5, Tap());
+        Skill("Overpower").SetLevel(10);
+        Assert.Equal(10, Tap());
+        Skill("Overpower").SetLevel(0);
+        Skill("Dual Wield").SetLevel(10);
+        Assert.Equal(10, Tap());
+        Skill("Dual Wield").SetLevel(0);
+
+        Skill("Focus").SetLevel(10);
+        Assert.Equal(10, Spell("MagicMissile").CritChance());
+        TestGame.Data().inventoryItemsData.EquipItem(CritRing());
+        Assert.Equal(5 * 2, Tap());
+        Skill("Mighty Blow").SetLevel(10);
+        Assert.Equal(5 * 3, Tap());
+    }
+
+    [Fact]
+    public void BloodLustAndFinalRageRaiseDamageOnlyWhileTheyLast()
+    {
+        Launch(5, 0, 5);
+        Spell missile = Spell("MagicMissile");
+        double damage = missile.Damage();
+
+        Skill("Final Rage").SetLevel(10);
+        Host.Wait(GameController.Instance.gameLevel.currentTime - 3.5);
+        Assert.Equal(damage, missile.Damage(), 6);
+        Host.Wait(1);
+        Assert.Equal(damage * 2, missile.Damage(), 6);
+        Skill("Final Rage").SetLevel(0);
+
+        Skill("Blood Lust").SetLevel(90);
+        Tap();
+        Assert.False(GameController.Instance.isBloodLustActive);
+        TestGame.Data().inventoryItemsData.EquipItem(CritRing());
+        Tap();
+        Assert.True(GameController.Instance.isBloodLustActive);
+        Assert.Equal(damage * 6, missile.Damage(), 6);
+        Host.Wait(5.5);
+        Assert.False(GameController.Instance.isBloodLustActive);
+        Assert.Equal(damage, missile.Damage(), 6);
+    }
+
+    [Fact]
+    public void AMagesPopupUpgradesItsSpellAndSkillAtItsMultiplier()
+    {
+        Launch(60, 100000);
+        string mages = Home + "Mages/MageButton(Clone)";
+        Assert.Equal(MageRegistry.Registry().configs.Count(c => c.mageName != "EmptyMage"), Host.Find(Home + "Mages").GetComponentsInChildren<MageButton>().Length);
+        Assert.True(Host.Find(mages + "[1]/button").GetComponent<ScaleDownButton>().interactable);
+        Assert.False(Host.Find(mages + "[2]/button").GetComponent<ScaleDownButton>().interactable);
+        Assert.Contains("Require Level | 80", Host.Show(mages + "[2]"));
+
+        Host.Call(mages + "[1]", "ShowMage");
+        Host.Wait(1.5);
+        Assert.False(Host.Find(Mage + "/changeMageButton").activeSelf);
+        Assert.Contains("Fireball", Host.Show(Mage + "/spellPanel"));
+        Assert.Contains("Overpower", Host.Show(Mage + "/skillPanel"));
+        Spell fireball = Spell("Fireball");
+        var upgrade = fireball.config.upgradeConfigs[0];
+        Host.Call(Mage, "IncreaseMultiplier");
+        Assert.Contains("x10", Host.Show(Mage + "/multiplierLabel"));
+        Assert.Contains(BigNumberHelper.ToString(fireball.CostNextUpgrade(upgrade, 10)), Host.Show(Mage + "/spellPanel/spellUpgButton/priceLabel"));
+        Assert.Contains(BigNumberHelper.ToString(Skill("Overpower").CostNextUpgrade(10)), Host.Show(Mage + "/skillPanel/priceLabel"));
+
+        double coins = TestGame.Coins() - fireball.CostNextUpgrade(upgrade, 10) - Skill("Overpower").CostNextUpgrade(10);
+        Host.Call(Mage + "/spellPanel/spellUpgButton", "Buy");
+        Host.Call(Mage + "/skillPanel", "Buy");
+        Assert.Equal(10, fireball.GetLevel(upgrade.id));
+        Assert.Equal(10, Skill("Overpower").GetLevel());
+        Assert.Equal(coins, TestGame.Coins(), 4);
+        Assert.Contains("+100%", Host.Show(Mage + "/skillPanel"));
+        Host.Call(Mage, "IncreaseMultiplier");
+        Host.Call(Mage, "IncreaseMultiplier");
+        Assert.Contains("x1", Host.Show(Mage + "/multiplierLabel"));
+    }
+
+    [Fact]
+    public void ChangingMageRestartsTheLevelAndClosesThePopup()
+    {
+        Launch(7, 0);
+        EnemiesPool pool = GameController.Instance.gameLevel.pool;
+        double full = pool.TotalEnemiesHp();
+        MagePopup popup = NavigationPopup.Instance.AddPopupToQueue("MagePopup", Priority.High) as MagePopup;
+        popup.Initialize(MageRegistry.Registry().configs[0]);
+        Host.Wait(1.5);
+        Assert.False(Host.Find(Mage + "/changeMagePanel").activeSelf);
+
+        Host.Call(Mage, "ChangeMage");
+        Host.Frames(1);
+        SelectMageButton[] choices = Host.Find(Mage + "/changeMagePanel").GetComponentsInChildren<SelectMageButton>();
+        Assert.Equal(3, choices.Length);
+        Assert.False(Host.Find(Mage + "/changeMagePanel/changeMageContent/SelectMageButton(Clone)[1]/button").GetComponent<ScaleDownButton>().interactable);
+        Tap();
+        Assert.True(pool.TotalEnemiesHp() < full);
+        Host.Call(Mage + "/changeMagePanel/changeMageContent/SelectMageButton(Clone)[0]", "SelectMage");
+        Host.Wait(2);
+
+        Assert.Equal(full, pool.TotalEnemiesHp());
+        Assert.True(popup == null);
+    }
+
+    [Fact]
+    public void TheSpellListsHintsShowOnceAndAreMarkedPlayed()
+    {
+        Launch(7, 100);
+        // The level's own first_tap hint may share the panel; these look for the list's hints.
+        Func<string> hint = () => Host.Show(Home + "TutorialPanel").Contains("Missile") || Host.Show(Home + "TutorialPanel").Contains("Fireball") ? Host.Show(Home + "TutorialPanel") : "";
+        OpenList(0);
+        Assert.Contains("Select Magic Missile", hint());
+        Host.Call(Card + "[1]", "SelectSpell");
+        Host.Wait(2);
+        Assert.Equal("", hint());
+
+        OpenList(0);
+        Assert.Contains("Upgrade Magic Missile", hint());
+        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Host.Wait(1);
+        Assert.Equal("", hint());
+        Host.Click(List + "CloseButton");
+        OpenList(0);
+        Assert.Equal("", hint());
+        Assert.True(TestGame.Data().playerPreferences.GetBool("select_spell_magic_missile"));
+        Assert.True(TestGame.Data().playerPreferences.GetBool("upgrade_spell_magic_missile"));
+
+        TestGame.Data().playerData.highestLevelReached = 49;
+        Host.Click(List + "CloseButton");
+        OpenList(0);
+        Assert.Equal("", hint());
+        TestGame.Data().playerData.highestLevelReached = 52;
+        Host.Click(List + "CloseButton");
+        OpenList(0);
+        Assert.Contains("Fireball is unlocked", hint());
+        Assert.True(Host.Find(List + "hand").activeSelf);
+        Host.Call(Card + "[2]", "SelectSpell");
+        Host.Wait(2);
+        Assert.Equal("", hint());
+        Assert.True(TestGame.Data().playerPreferences.GetBool("select_spell_fireball"));
+
+        OpenList(0);
+        Host.Call(Card + "[1]", "SelectSpell");
+        Host.Wait(2);
+        OpenList(0);
+        Assert.Equal("", hint());
+        Assert.False(Host.Find(List + "hand").activeSelf);
+    }
+}
