@@ -98,4 +98,155 @@ public class SavesNavigationTests
         Assert.Equal(0, Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2));
         Assert.Equal(2, GameController.Instance.player.data.Level);
     }
+
+    [Fact]
+    public void TheAudioSwitchIsKeptAndSilencesButtonsAndTheEmailButtonOpensAMailLink()
+    {
+        string folder = TestGame.Start();
+        Host.Click("Canvas/TopBar/SettingsButton");
+        Host.Wait(1);
+        Host.Call("ForegroundCanvas/SettingsPopup", "SwitchAudio");
+        Assert.Contains("onOffLabel: OFF", Host.Show("ForegroundCanvas"));
+        Assert.True(Host.Find("ForegroundCanvas/SettingsPopup/redBar").activeSelf);
+        Assert.DoesNotContain("[Audio]", Printed(() => Host.Click("Canvas/BottomBar/ShopButton")));
+        Assert.Contains("OpenURL: mailto:", Printed(() => Host.Call("ForegroundCanvas/SettingsPopup", "SendEmail")));
+        Host.Quit();
+
+        Host.Boot(folder);
+        Assert.False(Audio.Instance.isAudioOn);
+        Host.Click("Canvas/TopBar/SettingsButton");
+        Host.Wait(1);
+        Assert.Contains("onOffLabel: OFF", Host.Show("ForegroundCanvas"));
+        Host.Call("ForegroundCanvas/SettingsPopup", "SwitchAudio");
+        Assert.Contains("onOffLabel: ON", Host.Show("ForegroundCanvas"));
+        Assert.False(Host.Find("ForegroundCanvas/SettingsPopup/redBar").activeSelf);
+        Assert.Contains("[Audio] button", Printed(() => Host.Click("Canvas/BottomBar/ShopButton")));
+    }
+
+    [Fact]
+    public void EveryStartReschedulesTheRemindersAndPotionsWithMoreThanTenMinutesLeft()
+    {
+        string folder = TestGame.Start();
+        Assert.Equal(new[] { "Your mages are tired", "A new day has begun" }, NotificationManager.scheduled.Select(n => n.title));
+        Assert.InRange((NotificationManager.scheduled[0].when - DateTime.Now).TotalHours, 8.49, 8.5);
+        Assert.InRange((NotificationManager.scheduled[1].when - DateTime.Now).TotalHours, 23.99, 24);
+        Assert.All(NotificationManager.scheduled, n => Assert.False(string.IsNullOrEmpty(n.message)));
+        Wallet.Instance.AddCurrency(CurrencyType.Type_2, 20);
+        Host.Click(Host.Tree("Canvas/Pages/Content/Shop").Split(Environment.NewLine).First(p => p.EndsWith("/PotionCoins")));
+        Host.Wait(1);
+        Host.Call("ForegroundCanvas/PotionPopup", "Buy");
+        // The other potion has five minutes left after the time away: no reminder for it.
+        PersistentDataSync.Instance.GameData().potionsData.potions["PotionMageStaff"].isActive = true;
+        PersistentDataSync.Instance.SetTimeSpanWithName("potion_mage_staff_timer", TimeSpan.FromMinutes(15));
+        Assert.Contains(NotificationManager.scheduled, n => n.title == "Coins Potion is over");
+        Host.Quit();
+
+        Host.Boot(folder, 10);
+
+        Assert.Equal(new[] { "Your mages are tired", "A new day has begun", "Coins Potion is over" }, NotificationManager.scheduled.Select(n => n.title));
+        Assert.InRange((NotificationManager.scheduled[2].when - DateTime.Now).TotalMinutes, 19.9, 20);
+        Assert.True(PotionsUpgradeHelper.IsActive("PotionMageStaff"));
+    }
+
+    [Fact]
+    public void RateUsOpensAboveLevelOneHundredOnMultiplesOfFiftyOnceInAFewDays()
+    {
+        TestGame.Start();
+        PlayerData player = GameController.Instance.player.data;
+        foreach (int level in new[] { 100, 120, 150, 200 })
+        {
+            player.Level = player.highestLevelReached = level;
+            GameController.Instance.ForceRestartLevel();
+            Host.Wait(3);
+            // Shown at 150; at 200 the last showing is too recent.
+            Assert.Equal(level == 150, Host.Tree("ForegroundCanvas").Contains("RateUsPopup"));
+            if (level == 150)
+            {
+                Host.Call("ForegroundCanvas/RateUsPopup", "Dismiss");
+                Host.Wait(1);
+            }
+        }
+    }
+
+    private static float ContentX()
+    {
+        return ((RectTransform)Host.Find("Canvas/Pages/Content").transform).anchoredPosition.x;
+    }
+
+    private static RectTransform Page(string name)
+    {
+        return (RectTransform)Host.Find("Canvas/Pages/Content/" + name).transform;
+    }
+
+    [Fact]
+    public void TheBottomBarShowsPagesMovesItsHighlightAndUnlocksTheLaboratoryWithABadge()
+    {
+        string folder = TestGame.Start();
+        Host.Wait(2);
+        Assert.Equal(-2160, ContentX());
+        Assert.Equal(1.2f, Host.Find("Canvas/BottomBar/HomeButton").transform.localScale.x);
+        Assert.InRange(((RectTransform)Host.Find("Canvas/BottomBar/selection").transform).anchoredPosition.x, 420, 433);
+
+        Host.Click("Canvas/BottomBar/InventoryButton");
+        Host.Wait(2);
+        Assert.Equal(-1080, ContentX());
+        Assert.Equal(1f, Host.Find("Canvas/BottomBar/HomeButton").transform.localScale.x);
+        Assert.InRange(((RectTransform)Host.Find("Canvas/BottomBar/selection").transform).anchoredPosition.x, 216, 230);
+        Page("Inventory").anchoredPosition = new Vector2(1080, 300);
+        // The laboratory is locked below level 20: its button does nothing.
+        Host.Click("Canvas/BottomBar/UpgradesButton");
+        Host.Wait(1);
+        Assert.Equal(-1080, ContentX());
+        Assert.Contains("Reach level 20", Host.Show("Canvas/BottomBar/UpgradesButton"));
+        Host.Click("Canvas/BottomBar/HomeButton");
+        Assert.Equal(0, Page("Inventory").anchoredPosition.y);
+
+        GameController.Instance.player.data.Level = 19;
+        GameController.Instance.player.IncreaseLevel();
+        Assert.True(Host.Find("Canvas/BottomBar/UpgradesButton/notification").activeSelf);
+        Host.Click("Canvas/BottomBar/UpgradesButton");
+        Host.Click("Canvas/Pages/Content/Laboratory/Tabs/BestiaryTab");
+        Host.Wait(1);
+        Assert.Equal(-3240, ContentX());
+        Assert.True(Host.Find("Canvas/Pages/Content/Laboratory/Bestiary").activeSelf);
+        Page("Laboratory").anchoredPosition = new Vector2(3240, 500);
+        Host.Click("Canvas/BottomBar/LibraryButton");
+        Host.Click("Canvas/BottomBar/UpgradesButton");
+        Host.Wait(1);
+        Assert.Equal(0, Page("Laboratory").anchoredPosition.y);
+        Assert.True(Host.Find("Canvas/Pages/Content/Laboratory/Skills").activeSelf);
+        Assert.False(Host.Find("Canvas/Pages/Content/Laboratory/Bestiary").activeSelf);
+        GameController.Instance.player.spellBook.OnSchoolUnlocked();
+        Host.Quit();
+
+        Host.Boot(folder);
+        Assert.True(Host.Find("Canvas/BottomBar/LibraryButton/notification").activeSelf);
+        Assert.True(Host.Find("Canvas/BottomBar/UpgradesButton/notification").activeSelf);
+        Assert.DoesNotContain("Reach level", Host.Show("Canvas/BottomBar"));
+    }
+
+    [Fact]
+    public void PopupsShowOneAtATimeAfterAPauseHighFirstInstantAtOnceAndNeverQueuedTwice()
+    {
+        TestGame.Start();
+        Popup low = NavigationPopup.Instance.AddPopupToQueue("SettingsPopup");
+        NavigationPopup.Instance.AddPopupToQueue("PrestigePopup", Priority.High);
+        Assert.Same(low, NavigationPopup.Instance.AddPopupToQueue("SettingsPopup", Priority.High));
+        Assert.Null(NavigationPopup.Instance.AddPopupToQueue("NoSuchPopup"));
+        // With nothing open the first shows at once; the next waits for a pause after it closes.
+        Host.Frames(1);
+        Assert.True(Host.Find("ForegroundCanvas/PrestigePopup").activeSelf);
+        Host.Wait(1);
+        Assert.False(low.gameObject.activeSelf);
+
+        NavigationPopup.Instance.AddPopupToQueue("SpellSlotLockedPopup", Priority.Instant);
+        Assert.True(Host.Find("ForegroundCanvas/SpellSlotLockedPopup").activeSelf);
+        Host.Call("ForegroundCanvas/SpellSlotLockedPopup", "Dismiss");
+        Host.Call("ForegroundCanvas/PrestigePopup", "Dismiss");
+        Host.Wait(0.5);
+        Assert.False(low.gameObject.activeSelf);
+        Host.Wait(1);
+        Assert.True(low.gameObject.activeSelf);
+        Assert.Equal(new[] { "ForegroundCanvas", "ForegroundCanvas/SettingsPopup" }, Host.Tree("ForegroundCanvas").Split(Environment.NewLine).Take(2));
+    }
 }
