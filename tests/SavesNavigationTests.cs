@@ -249,4 +249,97 @@ public class SavesNavigationTests
         Assert.True(low.gameObject.activeSelf);
         Assert.Equal(new[] { "ForegroundCanvas", "ForegroundCanvas/SettingsPopup" }, Host.Tree("ForegroundCanvas").Split(Environment.NewLine).Take(2));
     }
+
+    private static EnemyData Enemy(string id)
+    {
+        return TestGame.Data().enemiesData.enemies[id];
+    }
+
+    /// <summary>
+    /// Opens the laboratory (unlocked at level 20) on its enemies tab.
+    /// </summary>
+    private static void OpenBestiary()
+    {
+        GameController.Instance.player.data.Level = 19;
+        GameController.Instance.player.IncreaseLevel();
+        Host.Click("Canvas/BottomBar/UpgradesButton");
+        Host.Click("Canvas/Pages/Content/Laboratory/Tabs/BestiaryTab");
+    }
+
+    [Fact]
+    public void TheBestiaryListsSixUpgradesAnEnemyAndSellsThemForFiftyGemsUpToTheGemCap()
+    {
+        TestGame.Start();
+        OpenBestiary();
+        string rows = "Canvas/Pages/Content/Laboratory/Bestiary/WeaknessPanel(Clone)";
+        Assert.Equal(6 * EnemyRegistryHelper.AllEnemies().Count, Host.Find("Canvas/Pages/Content/Laboratory/Bestiary").transform.childCount);
+        string slime = string.Join("\n", Enumerable.Range(0, 6).Select(i => Host.Show(rows + "[" + i + "]")));
+        Assert.Contains("ON HIT", slime);
+        Assert.Contains("ON KILL", slime);
+        Assert.Contains("Increase All damage taken", slime);
+        Assert.Contains("Increse Arcane damage taken", slime);
+        // Without 50 gems a row is dimmed and its button does nothing.
+        Host.Click(rows + "[0]/button");
+        Assert.Equal(0, Enemy("Slime").upgrades[0].level);
+
+        Wallet.Instance.AddCurrency(CurrencyType.Type_2, 120);
+        Enemy("Slime").upgrades[1].level = 49;
+        Host.Click("Canvas/Pages/Content/Laboratory/Tabs/BestiaryTab");
+        Host.Click(rows + "[0]/button");
+        Host.Click(rows + "[1]/button");
+        Host.Click(rows + "[1]/button");
+
+        Assert.Equal(1, Enemy("Slime").upgrades[0].level);
+        Assert.Equal(50, Enemy("Slime").upgrades[1].level);
+        Assert.Equal(20, Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2));
+        Assert.Contains("+5% ON HIT", Host.Show(rows + "[0]"));
+        Assert.Contains("MAX", Host.Show(rows + "[1]"));
+    }
+
+    /// <summary>
+    /// The share of the enemy's health that the action took.
+    /// </summary>
+    private static double Hit(Enemy enemy, Action action)
+    {
+        double hp = enemy.health.currentHp;
+        action();
+        return (hp - enemy.health.currentHp) / enemy.health.initialHp;
+    }
+
+    [Fact]
+    public void EnemyUpgradesActInTheFightAndKillsAreCountedPerEnemy()
+    {
+        TestGame.Start();
+        GameController.Instance.player.data.Level = 21;
+        GameController.Instance.ForceRestartLevel();
+        Host.Wait(2);
+        EnemiesPool pool = GameController.Instance.gameLevel.pool;
+        Enemy skeleton = pool.enemies.First(e => e.config.id == "Skeleton");
+        Enemy troll = pool.GetHighestHpEnemy();
+        Spell missile = GameController.Instance.player.spellBook.GetSpell("MagicMissile");
+        double tap = Hit(skeleton, () => Host.Tap(skeleton.position.x, skeleton.position.y));
+        double coins = TestGame.Coins();
+        double missileHit = Hit(troll, () => missile.Execute(pool));
+        double coinsPerHit = (TestGame.Coins() - coins) / missileHit;
+
+        // All damage +100% and physical (the staff's school) +100%; coins on hit +100%.
+        Enemy("Skeleton").upgrades[2].level = 40;
+        Enemy("Skeleton").upgrades[3].level = 20;
+        Enemy("Troll").upgrades[0].level = 20;
+        Assert.Equal(4 * tap, Hit(skeleton, () => Host.Tap(skeleton.position.x, skeleton.position.y)), 6);
+        coins = TestGame.Coins();
+        missileHit = Hit(troll, () => missile.Execute(pool));
+        Assert.Equal(2 * coinsPerHit, (TestGame.Coins() - coins) / missileHit, 6);
+
+        // A gem chance of 100 drops a gem on every kill; hits that do not kill drop none.
+        Enemy("Skeleton").upgrades[1].level = 1000;
+        double gems = Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2);
+        for (int i = 0; i < 500 && pool.enemies.Contains(skeleton); i++)
+        {
+            Host.Tap(skeleton.position.x, skeleton.position.y);
+        }
+        Assert.Equal(1, Enemy("Skeleton").killCount);
+        Assert.Equal(0, Enemy("Troll").killCount);
+        Assert.InRange(Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2) - gems, 1, 2);
+    }
 }
