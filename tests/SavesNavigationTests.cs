@@ -310,26 +310,28 @@ public class SavesNavigationTests
     public void EnemyUpgradesActInTheFightAndKillsAreCountedPerEnemy()
     {
         TestGame.Start();
+        EnemiesPool pool = GameController.Instance.gameLevel.pool;
+        Spell missile = GameController.Instance.player.spellBook.GetSpell("MagicMissile");
+        // A missile kills a level 1 slime outright; coins on hit +100% doubles its coins.
+        double coins = TestGame.Coins();
+        missile.Execute(pool);
+        double perKill = TestGame.Coins() - coins;
+        Assert.True(perKill >= 1);
+        Enemy("Slime").upgrades[0].level = 20;
+        coins = TestGame.Coins();
+        missile.Execute(pool);
+        Assert.Equal(2 * perKill, TestGame.Coins() - coins, 6);
+
         GameController.Instance.player.data.Level = 21;
         GameController.Instance.ForceRestartLevel();
         Host.Wait(2);
-        EnemiesPool pool = GameController.Instance.gameLevel.pool;
         Enemy skeleton = pool.enemies.First(e => e.config.id == "Skeleton");
-        Enemy troll = pool.GetHighestHpEnemy();
-        Spell missile = GameController.Instance.player.spellBook.GetSpell("MagicMissile");
         double tap = Hit(skeleton, () => Host.Tap(skeleton.position.x, skeleton.position.y));
-        double coins = TestGame.Coins();
-        double missileHit = Hit(troll, () => missile.Execute(pool));
-        double coinsPerHit = (TestGame.Coins() - coins) / missileHit;
-
-        // All damage +100% and physical (the staff's school) +100%; coins on hit +100%.
+        Assert.True(tap > 0);
+        // All damage +100% and physical (the staff's school) +100%.
         Enemy("Skeleton").upgrades[2].level = 40;
         Enemy("Skeleton").upgrades[3].level = 20;
-        Enemy("Troll").upgrades[0].level = 20;
         Assert.Equal(4 * tap, Hit(skeleton, () => Host.Tap(skeleton.position.x, skeleton.position.y)), 6);
-        coins = TestGame.Coins();
-        missileHit = Hit(troll, () => missile.Execute(pool));
-        Assert.Equal(2 * coinsPerHit, (TestGame.Coins() - coins) / missileHit, 6);
 
         // A gem chance of 100 drops a gem on every kill; hits that do not kill drop none.
         Enemy("Skeleton").upgrades[1].level = 1000;
@@ -338,8 +340,7 @@ public class SavesNavigationTests
         {
             Host.Tap(skeleton.position.x, skeleton.position.y);
         }
-        Assert.Equal(1, Enemy("Skeleton").killCount);
-        Assert.Equal(0, Enemy("Troll").killCount);
         Assert.InRange(Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2) - gems, 1, 2);
+        Assert.Equal(new[] { 2, 1, 0 }, new[] { "Slime", "Skeleton", "Troll" }.Select(id => Enemy(id).killCount));
     }
 }
