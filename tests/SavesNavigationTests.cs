@@ -343,4 +343,76 @@ public class SavesNavigationTests
         Assert.InRange(Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2) - gems, 1, 2);
         Assert.Equal(new[] { 2, 1, 0 }, new[] { "Slime", "Skeleton", "Troll" }.Select(id => Enemy(id).killCount));
     }
+
+    [Fact]
+    public void ANewDayCountsADayPlayedAndTheCalendarBadgeShowsWhileTheGiftIsNotTaken()
+    {
+        string folder = TestGame.Start();
+        PlayerData player = TestGame.Data().playerData;
+        Assert.False(Host.Find(Home + "Calendar/notification").activeSelf);
+        foreach (double away in new double[] { 1440, 0, 1440 })
+        {
+            player.dailyGiftTaken = true;
+            Host.Quit();
+            Host.Boot(folder, away);
+            player = TestGame.Data().playerData;
+            Assert.Equal(away > 0, Host.Find(Home + "Calendar/notification").activeSelf);
+        }
+        Assert.Equal(2, player.daysPlayed);
+    }
+
+    [Fact]
+    public void TheLabelsFollowTheWalletTheFarmingTheHighestLevelAndThePrestigeRequirement()
+    {
+        TestGame.Start();
+        Wallet.Instance.AddCurrency(CurrencyType.Type_0, 1000);
+        Wallet.Instance.AddCurrency(CurrencyType.Type_2, 5);
+        Host.Frames(1);
+        Assert.Contains("coinLabel/label: 200", Host.Show("Canvas/TopBar"));
+        Assert.Contains("gemLabel/label: 5", Host.Show("Canvas/TopBar"));
+        Host.Wait(3);
+        Assert.Contains("coinLabel/label: 1K", Host.Show("Canvas/TopBar"));
+        Assert.Contains("Reach level 100 to unlock", Host.Show(Home + "PrestigeButton"));
+
+        // Farming shows once the first slot holds a spell; the x2 purchase doubles it.
+        Assert.Equal("", Host.Show(Home + "Farming"));
+        GameController.Instance.player.data.SetSpell(0, "MagicMissile");
+        GameController.Instance.spellCaster.SpellSlotsUpdate();
+        string perHour = BigNumberHelper.ToString(GameController.Instance.gameLevel.world.FarmingPerHour());
+        Assert.Contains(perHour + "/h", Host.Show(Home + "Farming"));
+        GameController.Instance.player.data.x2CoinsPurchased = true;
+        Host.Wait(1.5);
+        Assert.Contains(BigNumberHelper.ToString(2 * GameController.Instance.gameLevel.world.FarmingPerHour()) + "/h", Host.Show(Home + "Farming"));
+        Assert.True(Host.Find(Home + "Farming/x2ActiveLabel").activeSelf);
+
+        Assert.Contains("Swipe on the enemy", Host.Show(Home + "Hint"));
+        foreach (int[] levels in new[] { new[] { 3, 3 }, new[] { 2, 3 }, new[] { 25, 25 } })
+        {
+            GameController.Instance.player.data.Level = levels[0];
+            GameController.Instance.player.data.highestLevelReached = levels[1];
+            GameController.Instance.ForceRestartLevel();
+            Host.Wait(2);
+            Assert.Equal(levels[0] == 3 ? "Reach level 5 | to unlock the first spell" : "", Host.Show(Home + "Hint").Split(": ").Last());
+        }
+    }
+
+    [Fact]
+    public void TheFirstTapHintShowsOnLevelOneUntilTheFirstKill()
+    {
+        string folder = TestGame.Start();
+        Assert.Contains("Tap or swipe on the enemies", Host.Show(Home + "TutorialPanel"));
+        Host.Tap(1, 1);
+        Host.Tap(0, 0);
+        Host.Wait(1);
+        Assert.Contains("Tap or swipe on the enemies", Host.Show(Home + "TutorialPanel"));
+        Host.Tap(1, 1);
+        Host.Wait(1);
+        Assert.Equal("", Host.Show(Home + "TutorialPanel"));
+        Host.Quit();
+
+        Host.Boot(folder);
+        Host.Wait(1);
+        Assert.Equal("", Host.Show(Home + "TutorialPanel"));
+        Assert.True(TutorialAssistant.Instance.IsTutorialPlayed("first_tap"));
+    }
 }
