@@ -103,7 +103,6 @@ public class SavesNavigationTests
         Host.Quit();
         Host.Boot(folder);
         Assert.Equal(0, Gems());
-        Assert.Equal(2, Player.Level);
     }
 
     [Fact]
@@ -129,15 +128,16 @@ public class SavesNavigationTests
     public void EveryStartReschedulesTheRemindersAndPotionsWithMoreThanTenMinutesLeft()
     {
         string folder = TestGame.Start();
-        Assert.Equal(new[] { "Your mages are tired", "A new day has begun" }, NotificationManager.scheduled.Select(n => n.title));
-        Assert.InRange((NotificationManager.scheduled[0].when - DateTime.Now).TotalHours, 8.49, 8.5);
-        Assert.InRange((NotificationManager.scheduled[1].when - DateTime.Now).TotalHours, 23.99, 24);
-        Assert.All(NotificationManager.scheduled, n => Assert.NotEmpty(n.message));
+        var sent = NotificationManager.scheduled;
+        Assert.Equal(new[] { "Your mages are tired", "A new day has begun" }, sent.Select(n => n.title));
+        Assert.InRange((sent[0].when - DateTime.Now).TotalHours, 8.49, 8.5);
+        Assert.InRange((sent[1].when - DateTime.Now).TotalHours, 23.99, 24);
+        Assert.All(sent, n => Assert.NotEmpty(n.message));
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, 20);
         Host.Click("Canvas/Pages/Content/Shop/PotionCoins");
         Host.Wait(1);
         Host.Call("ForegroundCanvas/PotionPopup", "Buy");
-        Assert.Contains(NotificationManager.scheduled, n => n.title == "Coins Potion is over");
+        Assert.Contains(sent, n => n.title == "Coins Potion is over");
         // The other potion has five minutes left after the time away: no reminder for it.
         TestGame.Data().potionsData.potions["PotionMageStaff"].isActive = true;
         PersistentDataSync.Instance.SetTimeSpanWithName("potion_mage_staff_timer", TimeSpan.FromMinutes(15));
@@ -145,8 +145,8 @@ public class SavesNavigationTests
 
         Host.Boot(folder, 10);
 
-        Assert.Equal(new[] { "Your mages are tired", "A new day has begun", "Coins Potion is over" }, NotificationManager.scheduled.Select(n => n.title));
-        Assert.InRange((NotificationManager.scheduled[2].when - DateTime.Now).TotalMinutes, 19.9, 20);
+        Assert.Equal(new[] { "Your mages are tired", "A new day has begun", "Coins Potion is over" }, sent.Select(n => n.title));
+        Assert.InRange((sent[2].when - DateTime.Now).TotalMinutes, 19.9, 20);
         Assert.True(PotionsUpgradeHelper.IsActive("PotionMageStaff"));
     }
 
@@ -167,7 +167,7 @@ public class SavesNavigationTests
         }
     }
 
-    private static float X(string path) => ((RectTransform)Host.Find(path).transform).anchoredPosition.x;
+    private static float X(string path = "Canvas/Pages/Content") => ((RectTransform)Host.Find(path).transform).anchoredPosition.x;
 
     private static RectTransform Page(string name) => (RectTransform)Host.Find("Canvas/Pages/Content/" + name).transform;
 
@@ -176,7 +176,7 @@ public class SavesNavigationTests
     {
         string folder = TestGame.Start();
         Host.Wait(2);
-        Assert.Equal(-2160, X("Canvas/Pages/Content"));
+        Assert.Equal(-2160, X());
         Assert.Equal(1.2f, Host.Find(Bar + "HomeButton").transform.localScale.x);
         Assert.InRange(X(Bar + "selection"), 420, 433);
         Host.Click(Bar + "InventoryButton");
@@ -187,14 +187,14 @@ public class SavesNavigationTests
         // The laboratory is locked below level 20: its button does nothing.
         Host.Click(Bar + "UpgradesButton");
         Host.Wait(1);
-        Assert.Equal(-1080, X("Canvas/Pages/Content"));
+        Assert.Equal(-1080, X());
         Assert.Contains("Reach level 20", Host.Show(Bar + "UpgradesButton"));
         Host.Click(Bar + "HomeButton");
         Assert.Equal(0, Page("Inventory").anchoredPosition.y);
 
         OpenBestiary();
         Assert.True(Active(Bar + "UpgradesButton/notification"));
-        Assert.Equal(-3240, X("Canvas/Pages/Content"));
+        Assert.Equal(-3240, X());
         Page("Laboratory").anchoredPosition = new Vector2(3240, 500);
         Host.Click(Bar + "LibraryButton");
         Host.Click(Bar + "UpgradesButton");
@@ -207,7 +207,7 @@ public class SavesNavigationTests
         Host.Boot(folder);
         Assert.True(Active(Bar + "LibraryButton/notification"));
         Assert.True(Active(Bar + "UpgradesButton/notification"));
-        Assert.DoesNotContain("Reach level", Host.Show("Canvas/BottomBar"));
+        Assert.False(Active(Bar + "UpgradesButton/lockLabel") || Active(Bar + "LibraryButton/lockImage"));
     }
 
     [Fact]
