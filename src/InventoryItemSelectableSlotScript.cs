@@ -32,8 +32,10 @@ public class InventoryItemSelectableSlotScript : MonoBehaviour
         ItemSlotConfig config = ItemSlotsConfigHelper.Config().slots[index];
         lockLabel.text = config.levelRequired.ToString();
 
-        // Refreshes on every level start, since reaching a higher level can unlock this slot.
+        // Refreshes on every level start, since reaching a higher level can unlock this slot, and
+        // when an item is equipped or taken off.
         GameController.Instance.gameLevel.onLevelStart += UpdateView;
+        GameController.Instance.onInventoryChanged += UpdateView;
 
         UpdateView();
     }

@@ -17,22 +17,28 @@ public class InventoryItemsScript : MonoBehaviour
     {
         description.text = "Items you find will appear here.\nItems can be Common, Rare or Epic.";
 
-        List<Item> items = PersistentDataSync.Instance.GameData().inventoryItemsData.inventoryItems;
-        foreach (Item item in items)
-        {
-            CreateSlotItem(item);
-        }
-
-        // Items added later get their slots through this event; Start builds only the existing
+        // Items added later get their slots through this event; UpdateViews builds the existing
         // ones.
         GameController.Instance.onAddItemInventory += CreateSlotItem;
         GameController.Instance.onInventoryChanged += UpdateViews;
         UpdateViews();
     }
 
+    void OnDestroy()
+    {
+        GameController.Instance.onAddItemInventory -= CreateSlotItem;
+        GameController.Instance.onInventoryChanged -= UpdateViews;
+    }
+
     void UpdateViews()
     {
         List<Item> items = PersistentDataSync.Instance.GameData().inventoryItemsData.inventoryItems;
+        // Rebuilt, as an item can leave the inventory from another grid (the slot picker).
+        foreach (InventoryItemSlot slot in content.GetComponentsInChildren<InventoryItemSlot>())
+        {
+            Destroy(slot.gameObject);
+        }
+        items.ForEach(CreateSlotItem);
         GridLayoutGroup gridGroup = content.GetComponent<GridLayoutGroup>();
         // Integer division: 7 items in 3 columns give 7/3 + 1 = 3 rows of cell height plus
         // spacing, with one extra spacing. 6 items also give 3 rows.

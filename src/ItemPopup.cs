@@ -17,17 +17,15 @@ public class ItemPopup : Popup
     [SerializeField] private ScaleDownButton deleteButton;
 
     private Item item;
-    private InventoryItemSlot slot;
 
     /// <summary>
-    /// slot is the item's entry in the inventory grid, null when opened from an equipped slot; it
-    /// is removed when the item leaves the inventory. A read-only popup offers no actions.
-    /// Equip is offered only while an equipped slot is empty, as EquipItem needs one.
+    /// s is the item's entry in an inventory grid (null from an equipped slot); the grids rebuild
+    /// themselves when told the inventory changed. A read-only popup offers no actions. Equip is
+    /// offered only while the first empty equipped slot, where EquipItem puts it, is unlocked.
     /// </summary>
     public void Initialize(Item i, InventoryItemSlot s, bool readOnly)
     {
         item = i;
-        slot = s;
 
         ItemConfig config = ItemsHelper.GetConfigForType(item.type);
         icon.sprite = config.sprites[item.spriteIndex];
@@ -41,7 +39,9 @@ public class ItemPopup : Popup
         }
 
         bool equipped = ItemsData().equippedItems.Contains(item);
-        equipButton.gameObject.SetActive(!readOnly && !equipped && ItemsData().equippedItems.Exists(e => e.type == ItemType.None));
+        int free = ItemsData().equippedItems.FindIndex(e => e.type == ItemType.None);
+        bool unlocked = free >= 0 && GameController.Instance.player.data.highestLevelReached >= ItemSlotsConfigHelper.Config().slots[free].levelRequired;
+        equipButton.gameObject.SetActive(!readOnly && !equipped && unlocked);
         takeOffButton.gameObject.SetActive(!readOnly && equipped);
         deleteButton.gameObject.SetActive(!readOnly);
     }
@@ -49,38 +49,24 @@ public class ItemPopup : Popup
     public void Equip()
     {
         ItemsData().EquipItem(item);
-        RemoveSlot();
         Close();
     }
 
-    /// <summary>
-    /// The item goes back to the inventory, so the grid is told to show it again.
-    /// </summary>
     public void TakeOff()
     {
         ItemsData().TakeOffItem(item);
-        GameController.Instance.OnAddedItemInventory(item);
         Close();
     }
 
     public void Delete()
     {
         ItemsData().DeleteItem(item);
-        RemoveSlot();
         Close();
     }
 
     private InventoryItemsData ItemsData()
     {
         return PersistentDataSync.Instance.GameData().inventoryItemsData;
-    }
-
-    private void RemoveSlot()
-    {
-        if (slot != null)
-        {
-            Destroy(slot.gameObject);
-        }
     }
 
     private void Close()

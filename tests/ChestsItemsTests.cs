@@ -56,7 +56,7 @@ public class ChestsItemsTests
     }
 
     /// <summary>
-    /// The popup that the queue shows next, once the screen is free of others.
+    /// Closes what is on screen (the welcome back popup after a launch), so the queue shows the next.
     /// </summary>
     private static void CloseOpenPopups()
     {
@@ -202,5 +202,131 @@ public class ChestsItemsTests
         Host.Wait(3.1);
         Assert.True(Lootable("GoldenChest"));
         Assert.Contains("COLLECT", Host.Show(Shop + "GoldenChest"));
+    }
+
+    [Fact]
+    public void NewItemsShowMarkedNewAndEquipTakeOffAndDeleteMoveThem()
+    {
+        StartAt(25);
+        CloseOpenPopups();
+        Item first = GiveItem(new ItemProperty(ItemPropertyType.Damage, 10));
+        Item second = GiveItem(new ItemProperty(ItemPropertyType.CritChance, 5));
+        Assert.Equal(2, Host.Find(Grid).transform.childCount);
+        Assert.True(Active(Grid + "/InventoryItemSlot(Clone)[1]/notification"));
+
+        OpenGridItem(0, "Equip");
+        Assert.False(first.isNew);
+        Assert.Same(first, Items().equippedItems[0]);
+        Assert.Equal(new[] { second }, Items().inventoryItems);
+        Assert.Equal(1, Host.Find(Grid).transform.childCount);
+        Assert.True(Active(Grid + "/InventoryItemSlot(Clone)/notification"));
+        Assert.True(Active(Slots + "0/icon"));
+
+        Host.Click(Slots + "0");
+        Host.Wait(1.5);
+        Assert.Contains("Damage +10%", Host.Show("ForegroundCanvas/ItemPopup"));
+        Assert.False(Active("ForegroundCanvas/ItemPopup/equipButton"));
+        Host.Call("ForegroundCanvas/ItemPopup", "TakeOff");
+        Host.Wait(1);
+        Assert.Equal(ItemType.None, Items().equippedItems[0].type);
+        Assert.Equal(new[] { second, first }, Items().inventoryItems);
+        Assert.Equal(2, Host.Find(Grid).transform.childCount);
+        Assert.False(Active(Slots + "0/icon"));
+
+        OpenGridItem(0, "Delete");
+        Assert.Equal(new[] { first }, Items().inventoryItems);
+        Assert.Equal(1, Host.Find(Grid).transform.childCount);
+        Assert.DoesNotContain(second, Items().equippedItems);
+    }
+
+    [Fact]
+    public void SlotsLockBelowTheirLevelsAndThePickerEquipsFromTheInventory()
+    {
+        StartAt(10);
+        CloseOpenPopups();
+        Item first = GiveItem(new ItemProperty(ItemPropertyType.Damage, 10));
+        Item second = GiveItem(new ItemProperty(ItemPropertyType.CoinsOnHit, 10));
+        for (int i = 1; i < 4; i++)
+        {
+            Assert.True(Active(Slots + i + "/lockPanel"));
+        }
+        Host.Click(Slots + "1");
+        Host.Wait(1.5);
+        Assert.Empty(Host.Find("ForegroundCanvas").GetComponentsInChildren<Popup>());
+
+        Host.Click(Slots + "0");
+        Host.Wait(1.5);
+        string picker = "ForegroundCanvas/ItemSlotPopup/Items/content";
+        Assert.Equal(2, Host.Find(picker).transform.childCount);
+        Host.Call(picker + "/InventoryItemSlot(Clone)[1]", "OpenItem");
+        Host.Call("ForegroundCanvas/ItemSlotPopup", "Dismiss");
+        Host.Wait(1.5);
+        Host.Call("ForegroundCanvas/ItemPopup", "Equip");
+        Host.Wait(1);
+        Assert.Same(second, Items().equippedItems[0]);
+        Assert.Equal(1, Host.Find(Grid).transform.childCount);
+        Assert.True(Active(Slots + "0/icon"));
+
+        // The next free slot is locked, so the other item cannot be equipped.
+        Host.Call(Grid + "/InventoryItemSlot(Clone)", "OpenItem");
+        Host.Wait(1.5);
+        Assert.False(Active("ForegroundCanvas/ItemPopup/equipButton"));
+        Assert.Equal(new[] { first }, Items().inventoryItems);
+    }
+
+    /// <summary>
+    /// The coins of the next hit, frames passing until the wallet moves.
+    /// </summary>
+    private static double NextGain()
+    {
+        double coins = TestGame.Coins();
+        for (int i = 0; i < 200 && TestGame.Coins() == coins; i++)
+        {
+            Host.Frames(1);
+        }
+        return TestGame.Coins() - coins;
+    }
+
+    /// <summary>
+    /// The health a tap takes off the first enemy.
+    /// </summary>
+    private static double TapDamage()
+    {
+        Enemy enemy = GameController.Instance.gameLevel.pool.enemies[0];
+        double hp = enemy.health.currentHp;
+        Host.Tap(enemy.position.x, enemy.position.y);
+        return hp - enemy.health.currentHp;
+    }
+
+    [Fact]
+    public void EquippedItemsRaiseDamageCritAndCoinsOnHitUntilTakenOff()
+    {
+        string folder = StartAt(25);
+        TestGame.Data().playerData.SetSpell(0, "MagicMissile");
+        Host.Quit();
+        Host.Boot(folder);
+        CloseOpenPopups();
+        GiveItem(new ItemProperty(ItemPropertyType.Damage, 50), new ItemProperty(ItemPropertyType.PhysicalSchoolDamage, 100),
+            new ItemProperty(ItemPropertyType.CritChance, 100), new ItemProperty(ItemPropertyType.CritDamage, 50));
+        GiveItem(new ItemProperty(ItemPropertyType.CoinsOnHit, 100));
+        double tap = TapDamage();
+        double missile = NextGain();
+
+        // Every hit now crits, with the skills' crit multiplier plus the item's 50%.
+        double crit = GameController.Instance.player.spellBook.GetSpell("MageStaff").CritDamageMultiplier() + 0.5;
+        OpenGridItem(0, "Equip");
+        OpenGridItem(0, "Equip");
+        Assert.Equal(tap * 1.5 * 2 * crit, TapDamage(), 6);
+        Assert.Equal(missile * 1.5 * crit * 2, NextGain(), 3);
+
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Click(Slots + i);
+            Host.Wait(1.5);
+            Host.Call("ForegroundCanvas/ItemPopup", "TakeOff");
+            Host.Wait(1);
+        }
+        Assert.Equal(tap, TapDamage(), 6);
+        Assert.Equal(missile, NextGain(), 3);
     }
 }
