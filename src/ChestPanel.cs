@@ -130,7 +130,9 @@ public class ChestPanel : MonoBehaviour
         {
             TimeSpan timer = PersistentDataSync.Instance.GetTimeSpanWithName(config.timer_name);
             // The price line is only refreshed while time remains; Affordability still runs either
-            // way.
+            // way. The button follows a countdown started or restarted from the chest popup.
+            this.timer.gameObject.SetActive(true);
+            SetSkippable();
             if (timer.TotalSeconds >= 0)
             {
                 this.timer.text = PersistentDataSync.Instance.TimerToString(timer);
@@ -142,7 +144,6 @@ public class ChestPanel : MonoBehaviour
         else if (PersistentDataSync.Instance.GameData().chestsProgressData.chests[config.id].lootable)
         {
             SetLootable();
-            GameController.Instance.chestManager.onChestTimerUpdate -= UpdateTimer;
         }
     }
 
@@ -172,9 +173,6 @@ public class ChestPanel : MonoBehaviour
     /// </summary>
     public void FreeButton()
     {
-        // Subscribing here on top of SetUnlocked's subscription makes UpdateTimer run twice per
-        // tick.
-        GameController.Instance.chestManager.onChestTimerUpdate += UpdateTimer;
         timer.gameObject.SetActive(true);
         PersistentDataSync.Instance.SetTimeSpanWithName(config.timer_name, new TimeSpan(config.timerHours, 0, 0));
         SetSkippable();

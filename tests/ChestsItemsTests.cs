@@ -12,7 +12,8 @@ public class ChestsItemsTests
     private const string Slots = "Canvas/Pages/Content/Inventory/EquippedSlots/Slot";
 
     /// <summary>
-    /// A player who has reached level, with gems, launched again so every view starts from it.
+    /// A player who has reached level, with gems, launched again so every view starts from it, and
+    /// the welcome back popup closed.
     /// </summary>
     private static string StartAt(int level, double gems = 0)
     {
@@ -22,6 +23,7 @@ public class ChestsItemsTests
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, gems);
         Host.Quit();
         Host.Boot(folder);
+        CloseOpenPopups();
         return folder;
     }
 
@@ -157,7 +159,6 @@ public class ChestsItemsTests
     public void TheChestPopupStartsSkipsAndCollectsToo()
     {
         StartAt(50, 100);
-        CloseOpenPopups();
 
         Host.Click(Buttons + "SilverChest");
         Host.Wait(1.5);
@@ -176,6 +177,12 @@ public class ChestsItemsTests
         Assert.True(Timer(Chest("SilverChest")).TotalHours > 7.9);
         CloseOpenPopups();
         Assert.Contains("1 Rare Item", Host.Show("ForegroundCanvas/ChestRewardPopup"));
+
+        // The shop's panel follows: it offers the skip of the new countdown, not a second collect.
+        Assert.Contains("40 TO SKIP", Host.Show(Shop + "SilverChest/price"));
+        Host.Click(Shop + "SilverChest/button");
+        Assert.Single(Items().inventoryItems);
+        Assert.Equal(20, Amount(CurrencyType.Type_2));
     }
 
     [Fact]
@@ -208,7 +215,6 @@ public class ChestsItemsTests
     public void NewItemsShowMarkedNewAndEquipTakeOffAndDeleteMoveThem()
     {
         StartAt(25);
-        CloseOpenPopups();
         Item first = GiveItem(new ItemProperty(ItemPropertyType.Damage, 10));
         Item second = GiveItem(new ItemProperty(ItemPropertyType.CritChance, 5));
         Assert.Equal(2, Host.Find(Grid).transform.childCount);
@@ -243,7 +249,6 @@ public class ChestsItemsTests
     public void SlotsLockBelowTheirLevelsAndThePickerEquipsFromTheInventory()
     {
         StartAt(10);
-        CloseOpenPopups();
         Item first = GiveItem(new ItemProperty(ItemPropertyType.Damage, 10));
         Item second = GiveItem(new ItemProperty(ItemPropertyType.CoinsOnHit, 10));
         for (int i = 1; i < 4; i++)
