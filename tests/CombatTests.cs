@@ -263,16 +263,19 @@ public class CombatTests
         Host.Frames(3);
 
         Assert.Contains("JUMP to level 161", Host.Show(Home + "JumpPanel"));
+        // Kills may have dropped gems by chance; the player has none for this click.
+        TestGame.Data().currencyWallet.currenciesDict[CurrencyType.Type_2] = 0;
         Host.Click(Home + "JumpPanel/BuyButton");
         Assert.Equal(61, Game.player.data.Level);
 
         // The price is checked again when the next level starts, a second after the victory.
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, 3);
         Host.Wait(1);
+        double gems = Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2);
         Host.Click(Home + "JumpPanel/BuyButton");
+        Assert.Equal(gems - 1, Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2));
         Host.Wait(1.5);
         Assert.Equal(161, Game.player.data.Level);
-        Assert.Equal(2, Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2));
         Assert.False(Host.Find(Home + "JumpPanel").activeSelf);
         Assert.Equal(new Health(25, 161).initialHp, Pool.GetEnemy(2, 3).health.initialHp);
     }

@@ -71,6 +71,7 @@ public class SavesNavigationTests
         data.vipData.fillLevel = 3;
         PersistentDataSync.Instance.SetTimeSpanWithName("some_timer", TimeSpan.FromHours(2));
         PersistentDataSync.Instance.SetDateTimeNowWithName("some_date");
+        double gems = Gems();
         Host.Quit();
         string saved = Kept(data);
         // A save that lost an entry (here the last spell's) gets it back at its start.
@@ -82,7 +83,7 @@ public class SavesNavigationTests
         Host.Boot(folder);
 
         Assert.Equal(saved, Kept(TestGame.Data()));
-        Assert.Equal(9, Gems());
+        Assert.Equal(gems, Gems());
         Assert.Contains("Level 2", Host.Show(Home + "WorldInfo"));
     }
 

@@ -111,6 +111,8 @@ public class ShopTests
         Host.Click(Shop + "/SpecialOffer");
         Host.Wait(1);
         Assert.Contains("2.99 USD", Host.Show("ForegroundCanvas/SpecialOfferPopup"));
+        // A tap may drop a gem by chance, so the gems are counted from here.
+        double gems = Gems();
         Store.payNextPurchases = true;
 
         Host.Call("ForegroundCanvas/SpecialOfferPopup", "Purchase");
@@ -118,7 +120,7 @@ public class ShopTests
 
         Assert.True(TestGame.Data().playerData.x2CoinsPurchased);
         Assert.Contains("500", Host.Show("ForegroundCanvas/SpecialOfferRewardPopup(Clone)"));
-        Assert.Equal(500, Gems());
+        Assert.Equal(gems + 500, Gems());
         Host.Wait(3);
         Assert.Throws<ArgumentException>(() => Host.Find("ForegroundCanvas/SpecialOfferRewardPopup(Clone)"));
 
@@ -126,7 +128,7 @@ public class ShopTests
         Host.Boot(folder);
         Assert.True(TestGame.Data().playerData.x2CoinsPurchased);
         Assert.False(SpecialOfferButton().activeSelf);
-        Assert.Equal(500, Gems());
+        Assert.Equal(gems + 500, Gems());
     }
 
     [Fact]
@@ -136,6 +138,7 @@ public class ShopTests
         ReachSpecialOfferLevel();
         Host.Click(Shop + "/SpecialOffer");
         Host.Wait(1);
+        double gems = Gems();
         StringWriter log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);
@@ -147,7 +150,7 @@ public class ShopTests
 
         Assert.Contains("[Store] restore purchases", log.ToString());
         Assert.False(TestGame.Data().playerData.x2CoinsPurchased);
-        Assert.Equal(0, Gems());
+        Assert.Equal(gems, Gems());
         Assert.Throws<ArgumentException>(() => Host.Find("ForegroundCanvas/SpecialOfferRewardPopup(Clone)"));
     }
 
