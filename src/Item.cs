@@ -53,7 +53,7 @@ public class Item
 
         List<ItemPropertyType> types = new List<ItemPropertyType>((ItemPropertyType[])Enum.GetValues(typeof(ItemPropertyType)));
         types.Remove(ItemPropertyType.None);
-        for (int i = 0; i < config.propertiesCount && types.Count > 0; i++)
+        for (int i = 0; i < config.propertiesCount; i++)
         {
             int index = UnityEngine.Random.Range(0, types.Count);
             properties.Add(new ItemProperty(types[index], UnityEngine.Random.Range(config.minPropertyValue, config.maxPropertyValue + 1)));

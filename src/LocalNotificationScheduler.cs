@@ -38,14 +38,7 @@ public class LocalNotificationScheduler : MonoBehaviour
 
     public void ScheduleNotification(string name, DateTime when)
     {
-        NotificationParams notification = new NotificationParams
-        {
-            Id = ++nextId,
-            Delay = when - DateTime.Now,
-            Title = texts[name][0],
-            Message = texts[name][1]
-        };
-        NotificationManager.Send(notification.Id, notification.Delay, notification.Title, notification.Message);
+        NotificationManager.Send(++nextId, when - DateTime.Now, texts[name][0], texts[name][1]);
     }
 
     public void CancelAllNotifications()

@@ -21,7 +21,6 @@ public class SpellBook
 
     public void Initialize()
     {
-        spells.Clear();
         foreach (SpellConfig config in SpellRegistryHelper.SpellRegistry().spells)
         {
             spells.Add(SpellRegistryHelper.CreateSpell(config.id));

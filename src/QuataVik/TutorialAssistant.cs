@@ -40,7 +40,8 @@ namespace QuataVik
         }
 
         /// <summary>
-        /// A played hint is not shown again. With a hand parent the hand points there too.
+        /// A played hint is not shown again. Callers pass no hand parent; the hand is placed
+        /// through SetHandParent.
         /// </summary>
         public void ShowTutorialById(string id, Transform handParent = null)
         {
@@ -52,11 +53,6 @@ namespace QuataVik
             TutorialHint hint = hints.Find(h => h.id == id);
             currentId = id;
             GameController.Instance.bottomTutorialPanel.ShowWithText(hint.text, hint.arrowIndex);
-
-            if (handParent != null)
-            {
-                SetHandParent(handParent);
-            }
         }
 
         /// <summary>
