@@ -1,4 +1,4 @@
-// Stands in for GameAnalytics' wrapper (GameAnalyticsSDK.Wrapper): keeps and prints each business event; nothing is sent.
+// Stands in for GameAnalytics' wrapper (GameAnalyticsSDK.Wrapper): prints each business event; nothing is sent.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -7,24 +7,14 @@ namespace GameAnalyticsSDK.Wrapper
 {
     public static class GA_Wrapper
     {
-        /// <summary>
-        /// Every event recorded, in order, for the host and tests to read.
-        /// </summary>
-        public static readonly List<string> Events = new List<string>();
-
-        static GA_Wrapper()
-        {
-            Engine.onReset += Events.Clear;
-        }
-
         public static void AddBusinessEvent(string currency, int amount, string itemType, string itemId, string cartType, IDictionary<string, object> fields)
         {
-            UnityEngine.Analytics.Analytics.Record(Events, "GameAnalytics business: " + JsonConvert.SerializeObject(new { currency, amount, itemType, itemId, cartType, fields }));
+            Debug.Log("[GameAnalytics] business " + JsonConvert.SerializeObject(new { currency, amount, itemType, itemId, cartType, fields }));
         }
 
         public static void AddBusinessEventWithReceipt(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string store, string signature, IDictionary<string, object> fields)
         {
-            UnityEngine.Analytics.Analytics.Record(Events, "GameAnalytics business: " + JsonConvert.SerializeObject(new { currency, amount, itemType, itemId, cartType, receipt, store, signature, fields }));
+            Debug.Log("[GameAnalytics] business " + JsonConvert.SerializeObject(new { currency, amount, itemType, itemId, cartType, receipt, store, signature, fields }));
         }
     }
 }

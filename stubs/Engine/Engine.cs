@@ -12,8 +12,8 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public static event Action<float> onTweenStep;
-        public static event Action onReset;
+        internal static event Action<float> onTweenStep;
+        internal static event Action onReset;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -36,7 +36,6 @@ namespace UnityEngine
             inStep = true;
             now += deltaTime;
             Time.deltaTime = deltaTime;
-            Time.time = (float)now;
             foreach (var mb in behaviours.ToArray())
             {
                 if (mb && !mb.started && mb.awoken && mb.isActiveAndEnabled)
@@ -82,7 +81,6 @@ namespace UnityEngine
             frame = 0;
             now = 0;
             Time.deltaTime = 0;
-            Time.time = 0;
             Resources.Clear();
             onReset?.Invoke();
         }
@@ -285,14 +283,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -302,11 +295,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string name;

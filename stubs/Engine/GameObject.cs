@@ -1,6 +1,5 @@
-// Stand-in for the game engine: game objects and their (rect) transforms; no layout, rotation or scale maths.
+// Stand-in for the game engine: game objects and their (rect) transforms; positions ignore rotation and scale, no layout.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,10 +16,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
         public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -44,7 +39,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         /// <summary>On a live active object: serialized defaults, Awake and OnEnable at once.</summary>
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
@@ -63,10 +58,10 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        internal Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         /// <summary>Hierarchy order; inactive objects are skipped unless asked for, as in the engine.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -84,7 +79,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the method (any access) on every component that has it.</summary>
-        public void SendMessage(string methodName, object value = null)
+        internal void SendMessage(string methodName, object value = null)
         {
             foreach (var c in components.ToArray()) Engine.CallMethod(c, methodName, value, false);
         }
@@ -92,17 +87,17 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o && o.activeInHierarchy && o.tag == tag);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        internal Quaternion localRotation { get; set; } = Quaternion.identity;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
-        public Transform root => parentTransform == null ? this : parentTransform.root;
+        public Transform parent => parentTransform;
+        internal Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
 
         public Vector3 position
@@ -119,14 +114,13 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-        public void SetParent(Transform p) => SetParent(p, true);
-
-        /// <summary>Moving under another parent may change activeInHierarchy, so OnEnable/OnDisable follow.</summary>
+        /// <summary>
+        /// The local position stays, as every caller asks (worldPositionStays false). Moving under another parent may
+        /// change activeInHierarchy, so OnEnable/OnDisable follow.
+        /// </summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            Vector3 world = position;
             Attach(p);
-            if (worldPositionStays) position = world;
             Engine.Refresh(gameObject);
         }
 
@@ -147,7 +141,7 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
 
         /// <summary>A path of child names separated by '/'.</summary>
-        public Transform Find(string path)
+        internal Transform Find(string path)
         {
             Transform t = this;
             foreach (var part in path.Split('/'))
@@ -157,8 +151,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         internal void CopyFrom(Transform t)
         {
@@ -180,7 +172,6 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        /// <summary>Centred on the pivot, which is always the middle here.</summary>
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect { width = sizeDelta.x, height = sizeDelta.y };
     }
 }

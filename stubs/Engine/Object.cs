@@ -1,7 +1,6 @@
 // Stand-in for the game engine: engine objects, components and behaviours, with the engine's null semantics.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -41,11 +40,7 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Serialization.Instantiate(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serialization.Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Serialization.Instantiate(original, parent, worldPositionStays);
-        public static Object Instantiate(Object original) => Serialization.Instantiate(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Serialization.Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Serialization.Instantiate(original);
     }
 
     public class Component : Object
@@ -54,23 +49,10 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get { return go.tag; } set { go.tag = value; } }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-
-        /// <summary>This object and its parents, nearest first.</summary>
-        public T[] GetComponentsInParent<T>()
-        {
-            var found = new List<T>();
-            for (var t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
-
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
+        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component
@@ -89,7 +71,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
+        internal bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
     }
 
     /// <summary>
@@ -109,13 +91,12 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
     }
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type)
+        internal static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
@@ -128,6 +109,6 @@ namespace UnityEngine
     /// <summary>A blank placeholder: one unit square.</summary>
     public class Sprite : Object
     {
-        public Bounds bounds => new Bounds(Vector3.zero, Vector3.one);
+        public Bounds bounds => new Bounds { size = Vector3.one };
     }
 }

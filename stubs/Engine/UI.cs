@@ -1,10 +1,7 @@
 // Stand-in for the game engine's UI, text, events and scenes: plain holders of the values the game sets and reads.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -26,10 +23,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-        }
-
-        public void Clear()
         {
         }
     }
@@ -66,24 +59,14 @@ namespace UnityEngine.UI
         public virtual string text { get { return m_Text; } set { m_Text = value; } }
     }
 
-    public class Button : MonoBehaviour, IPointerClickHandler
+    public class Button : MonoBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
-        /// <summary>A click counts only on an active, interactable button whose canvas groups are interactable.</summary>
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (isActiveAndEnabled && interactable && GetComponentsInParent<CanvasGroup>().All(g => g.interactable)) onClick.Invoke();
-        }
-
         /// <summary>Not serialized: listeners added at run time stay with this button, as in the engine.</summary>
-        [NonSerialized] public Button.ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        [NonSerialized] public UnityEvent onClick = new UnityEvent();
     }
 
     public class ScrollRect : MonoBehaviour
@@ -117,7 +100,6 @@ namespace UnityEngine.Events
         [NonSerialized] private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
@@ -131,11 +113,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
-
-        public PointerEventData(object eventSystem)
-        {
-        }
     }
 
     public interface IPointerClickHandler

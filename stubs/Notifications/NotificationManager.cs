@@ -1,6 +1,6 @@
 // Stands in for the Android local-notifications plug-in behind LocalNotificationScheduler (whose
 // NotificationParams and NotificationIcon are in src/Assets/SimpleAndroidNotifications): it keeps
-// and prints what is scheduled and cancelled. It takes plain values because this assembly cannot
+// and prints what is scheduled until a cancel. It takes plain values because this assembly cannot
 // see the game's NotificationParams.
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,6 @@ namespace Assets.SimpleAndroidNotifications
 {
     public class ScheduledNotification
     {
-        public int id;
         public DateTime when;
         public string title;
         public string message;
@@ -19,23 +18,18 @@ namespace Assets.SimpleAndroidNotifications
     public static class NotificationManager
     {
         /// <summary>
-        /// Pending notifications, for tests and the host to read.
+        /// Pending notifications, for tests to read.
         /// </summary>
         public static readonly List<ScheduledNotification> scheduled = new List<ScheduledNotification>();
-        public static readonly List<ScheduledNotification> cancelled = new List<ScheduledNotification>();
 
         static NotificationManager()
         {
-            Engine.onReset += () =>
-            {
-                scheduled.Clear();
-                cancelled.Clear();
-            };
+            Engine.onReset += scheduled.Clear;
         }
 
         public static void Send(int id, TimeSpan delay, string title, string message)
         {
-            ScheduledNotification notification = new ScheduledNotification { id = id, when = DateTime.Now.Add(delay), title = title, message = message };
+            ScheduledNotification notification = new ScheduledNotification { when = DateTime.Now.Add(delay), title = title, message = message };
             scheduled.Add(notification);
             Debug.Log("[Notifications] scheduled #" + id + " at " + notification.when.ToString("yyyy-MM-dd HH:mm:ss") + ": " + title + " - " + message);
         }
@@ -43,7 +37,6 @@ namespace Assets.SimpleAndroidNotifications
         public static void CancelAll()
         {
             Debug.Log("[Notifications] cancelled all (" + scheduled.Count + ")");
-            cancelled.AddRange(scheduled);
             scheduled.Clear();
         }
     }

@@ -1,6 +1,6 @@
 // Stands in for the engine's in-app purchasing store behind QuataVik.IAPSystem (namespace as the
 // first commit's `using UnityEngine.Purchasing`): it lists the products the game asks for with the
-// title, description and price of its own catalogue.json, initializes one frame later, and answers
+// description and price of its own catalogue.json, initializes one frame later, and answers
 // every purchase unpaid (failed) unless a test's own code has set payNextPurchases.
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,6 @@ namespace UnityEngine.Purchasing
 {
     public class ProductMetadata
     {
-        public string localizedTitle;
         public string localizedDescription;
         public decimal localizedPrice;
         public string isoCurrencyCode;
