@@ -20,12 +20,12 @@ namespace DG.Tweening
             return tween;
         }
 
-        private static Tweener To(object target, float duration, Func<float> get, Action<float> set, float endValue)
+        private static Tweener To<T>(object target, float duration, Func<T> get, Action<T> set, T endValue, Func<T, T, float, T> lerp)
         {
             return To(target, duration, () =>
             {
-                float start = get();
-                return p => set(Lerp(start, endValue, p));
+                T start = get();
+                return p => set(lerp(start, endValue, p));
             });
         }
 
@@ -52,31 +52,27 @@ namespace DG.Tweening
         public static Tweener DOScale(this Component target, Vector3 endValue, float duration)
         {
             Transform t = target.transform;
-            return To(target, duration, () =>
-            {
-                Vector3 start = t.localScale;
-                return p => t.localScale = Lerp(start, endValue, p);
-            });
+            return To(target, duration, () => t.localScale, v => t.localScale = v, endValue, Lerp);
         }
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {
-            return To(target, duration, () => target.localScale.x, x => target.localScale = new Vector3(x, target.localScale.y, target.localScale.z), endValue);
+            return To(target, duration, () => target.localScale.x, x => target.localScale = new Vector3(x, target.localScale.y, target.localScale.z), endValue, Lerp);
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return To(target, duration, () => target.localScale.y, y => target.localScale = new Vector3(target.localScale.x, y, target.localScale.z), endValue);
+            return To(target, duration, () => target.localScale.y, y => target.localScale = new Vector3(target.localScale.x, y, target.localScale.z), endValue, Lerp);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return To(target, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue);
+            return To(target, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue, Lerp);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue);
+            return To(target, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue, Lerp);
         }
 
         /// <summary>
@@ -84,58 +80,42 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping)
         {
-            return To(target, duration, () =>
-            {
-                Vector3 start = target.position;
-                return p => target.position = Lerp(start, endValue, p);
-            });
+            return To(target, duration, () => target.position, v => target.position = v, endValue, Lerp);
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return To(target, duration, () =>
-            {
-                Vector3 start = target.eulerAngles;
-                return p => target.eulerAngles = Lerp(start, endValue, p);
-            });
+            return To(target, duration, () => target.eulerAngles, v => target.eulerAngles = v, endValue, Lerp);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
-            return To(target, duration, () => target.anchoredPosition.x, x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y), endValue);
+            return To(target, duration, () => target.anchoredPosition.x, x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y), endValue, Lerp);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
-            return To(target, duration, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue);
+            return To(target, duration, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, Lerp);
         }
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                Vector3 start = target.sizeDelta;
-                return p => target.sizeDelta = Lerp(start, endValue, p);
-            });
+            return To<Vector3>(target, duration, () => target.sizeDelta, v => target.sizeDelta = v, endValue, Lerp);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return To(target, duration, () => target.alpha, a => target.alpha = a, endValue);
+            return To(target, duration, () => target.alpha, a => target.alpha = a, endValue, Lerp);
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return To(target, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue);
+            return To(target, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, Lerp);
         }
 
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                Color start = target.color;
-                return p => target.color = Lerp(start, endValue, p);
-            });
+            return To(target, duration, () => target.color, c => target.color = c, endValue, Lerp);
         }
     }
 }

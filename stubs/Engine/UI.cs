@@ -41,7 +41,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public Color color { get { return m_Color; } set { m_Color = value; } }
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
@@ -56,7 +56,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private string m_Text = "";
 
-        public virtual string text { get { return m_Text; } set { m_Text = value; } }
+        public string text { get { return m_Text; } set { m_Text = value; } }
     }
 
     public class Button : MonoBehaviour
@@ -170,7 +170,7 @@ namespace TMPro
     {
         [SerializeField] private string m_text = "";
 
-        public virtual string text { get { return m_text; } set { m_text = value; } }
+        public string text { get { return m_text; } set { m_text = value; } }
     }
 
     public class TextMeshProUGUI : TMP_Text
