@@ -1,10 +1,7 @@
 // Stand-in for the game engine's UI, text, events and scenes: plain holders of the values the game sets and reads.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -28,10 +25,6 @@ namespace UnityEngine
         public void Stop()
         {
         }
-
-        public void Clear()
-        {
-        }
     }
 
     public class TrailRenderer : Component
@@ -48,7 +41,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public Color color { get { return m_Color; } set { m_Color = value; } }
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
@@ -63,27 +56,17 @@ namespace UnityEngine.UI
     {
         [SerializeField] private string m_Text = "";
 
-        public virtual string text { get { return m_Text; } set { m_Text = value; } }
+        public string text { get { return m_Text; } set { m_Text = value; } }
     }
 
-    public class Button : MonoBehaviour, IPointerClickHandler
+    public class Button : MonoBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
-        /// <summary>A click counts only on an active, interactable button whose canvas groups are interactable.</summary>
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (isActiveAndEnabled && interactable && GetComponentsInParent<CanvasGroup>().All(g => g.interactable)) onClick.Invoke();
-        }
-
         /// <summary>Not serialized: listeners added at run time stay with this button, as in the engine.</summary>
-        [NonSerialized] public Button.ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        [NonSerialized] public UnityEvent onClick = new UnityEvent();
     }
 
     public class ScrollRect : MonoBehaviour
@@ -117,7 +100,6 @@ namespace UnityEngine.Events
         [NonSerialized] private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
@@ -131,11 +113,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
-
-        public PointerEventData(object eventSystem)
-        {
-        }
     }
 
     public interface IPointerClickHandler
@@ -193,7 +170,7 @@ namespace TMPro
     {
         [SerializeField] private string m_text = "";
 
-        public virtual string text { get { return m_text; } set { m_text = value; } }
+        public string text { get { return m_text; } set { m_text = value; } }
     }
 
     public class TextMeshProUGUI : TMP_Text
