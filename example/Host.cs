@@ -229,8 +229,8 @@ public static class Host
     }
 
     /// <summary>
-    /// Time away: the saved logout and pause instants move back, so the game's own rules see that
-    /// much more time since them.
+    /// Time away: the saved logout instant and every saved date (the pause instant among them) move
+    /// back, so the game's own rules see that much more time since them.
     /// </summary>
     public static void Away(double minutes)
     {

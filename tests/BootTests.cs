@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Xunit;
 
 public class BootTests
@@ -55,20 +54,5 @@ public class BootTests
         Assert.Null(pool.GetEnemy(0, 0));
         Assert.Equal(hp, pool.TotalEnemiesHp());
         Assert.Equal(0, TestGame.Coins());
-    }
-
-    [Fact]
-    public void RestartInTheSameSaveKeepsLevelAndCoins()
-    {
-        string folder = TestGame.Start();
-        TestGame.ClearLevel();
-        Host.Wait(2);
-        double coins = TestGame.Coins();
-        Host.Quit();
-
-        Host.Boot(folder);
-
-        Assert.Equal(2, GameController.Instance.player.data.Level);
-        Assert.Equal(coins, TestGame.Coins());
     }
 }

@@ -8,19 +8,13 @@ using QuataVik;
 /// </summary>
 public static class TestGame
 {
-    public static string NewSave()
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(folder);
-        return folder;
-    }
-
     /// <summary>
     /// A new player: a fresh save, booted.
     /// </summary>
     public static string Start()
     {
-        string folder = NewSave();
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
         Host.Boot(folder);
         return folder;
     }
