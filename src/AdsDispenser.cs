@@ -47,7 +47,7 @@ public class AdsDispenser : MonoBehaviour
     }
 
     /// <summary>
-    /// Only a video watched to the end rewards; a skipped or failed one goes to onVideoAdFailed.
+    /// Only a video watched to the end rewards; a failed one goes to onVideoAdFailed.
     /// </summary>
     private void OnVideoResult(ShowResult result)
     {
