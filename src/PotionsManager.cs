@@ -20,6 +20,18 @@ public class PotionsManager : MonoBehaviour
         ScheduleNotifications();
     }
 
+    /// <summary>
+    /// Potions run on in the background as they do while the game is closed; the controller has
+    /// already made the pause the last logout.
+    /// </summary>
+    private void OnApplicationPause(bool pauseStatus)
+    {
+        if (!pauseStatus)
+        {
+            CalculateOfflineTime();
+        }
+    }
+
     private void ScheduleNotifications()
     {
         foreach (PotionConfig pc in PotionsRegistryHelper.Registry().potions)

@@ -284,5 +284,15 @@ public class PrestigePotionsTests
         double perSecond = GameController.Instance.gameLevel.world.FarmingPerSecond();
         Host.Call("ForegroundCanvas/WelcomeBackPopup", "DontDouble");
         Assert.InRange(TestGame.Coins(), perSecond * 4800, perSecond * 4802);
+
+        // A long pause runs the potion on too, and pays its share the same way.
+        double coins = TestGame.Coins();
+        Host.Pause(true);
+        Host.Away(10);
+        Host.Pause(false);
+        Host.Wait(3);
+        Assert.InRange(PersistentDataSync.Instance.GetTimeSpanWithName("potion_coins_timer").TotalMinutes, 9.8, 10);
+        Host.Call("ForegroundCanvas/WelcomeBackPopup", "DontDouble");
+        Assert.InRange(TestGame.Coins() - coins, perSecond * 1200, perSecond * 1202);
     }
 }
