@@ -337,7 +337,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void FloatingLabelsAndSpellEffectsComeFromPoolsAndGoBack()
+    public void FloatingLabelsGoBackToTheirPoolAndSpellEffectsEndWithTheirAnimation()
     {
         TestGame.Start();
         GameObject board = Host.Find("Board");
