@@ -24,6 +24,8 @@ public abstract class Spell
             var effect = PoolManager.Pools["SpellEffects"].Spawn(config.fxEffects[0].transform);
             effect.SetParent(GameController.Instance.board.transform, false);
             effect.SetPositionAndRotation(new Vector2(pos.x, pos.y), Quaternion.identity);
+            // Back to the pool once the longest effect animation (Giant Stomp's 0.7 s) has ended.
+            PoolManager.Pools["SpellEffects"].Despawn(effect, 0.7f);
         }
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lean.Touch;
+using PathologicalGames;
 using QuataVik;
 using UnityEngine;
 using Xunit;
@@ -337,27 +338,29 @@ public class CombatTests
     }
 
     [Fact]
-    public void FloatingLabelsGoBackToTheirPoolAndSpellEffectsEndWithTheirAnimation()
+    public void FloatingLabelsAndSpellEffectsGoBackToTheirPoolsWhenTheirAnimationEnds()
     {
         TestGame.Start();
-        GameObject board = Host.Find("Board");
         Host.Tap(1, 1);
         GameObject label = Host.Find("FloatingNumberLabel(Clone)");
-        Assert.True(label.activeSelf);
-        Assert.Single(board.GetComponentsInChildren<LeanDestroy>());
+        GameObject hit = Host.Find("Board/SpellHit(Clone)");
+        Assert.True(label.activeSelf && hit.activeSelf);
 
         Host.Wait(1);
-        Assert.False(label.activeSelf);
-        Assert.Empty(board.GetComponentsInChildren<LeanDestroy>());
+        Assert.False(label.activeSelf || hit.activeSelf);
+        Assert.False(PoolManager.Pools["SpellEffects"].IsSpawned(hit.transform));
 
         Host.Tap(3, 1);
-        Assert.True(label.activeSelf);
+        Assert.True(label.activeSelf && hit.activeSelf);
 
         Game.player.spellBook.GetSpell("GiantStomp").Execute(Pool);
         Game.player.spellBook.GetSpell("ArcaneClaws").Execute(Pool);
-        Assert.NotNull(board.GetComponentInChildren<GianStompScript>());
-        Assert.NotNull(board.GetComponentInChildren<ArcaneClawsScript>());
+        GameObject stomp = Host.Find("Board/GiantStomp(Clone)");
+        GameObject claws = Host.Find("Board/ArcaneClaws(Clone)");
         Host.Wait(1);
-        Assert.Empty(board.GetComponentsInChildren<LeanDestroy>());
+        Assert.False(stomp.activeSelf || claws.activeSelf);
+        Game.player.spellBook.GetSpell("GiantStomp").Execute(Pool);
+        Assert.True(stomp.activeSelf);
+        Assert.Single(Host.Find("Board").GetComponentsInChildren<GianStompScript>(true));
     }
 }

@@ -1,5 +1,6 @@
 // Stands in for PoolManager (PathologicalGames): named pools that reuse despawned clones of a prefab.
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 
 namespace PathologicalGames
@@ -71,6 +72,14 @@ namespace PathologicalGames
             instances.Find(i => ReferenceEquals(i.clone, instance)).spawned = false;
             instance.gameObject.SendMessage("OnDespawned");
             instance.gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// Despawns after that many seconds of game time, unless it was despawned or destroyed before.
+        /// </summary>
+        public void Despawn(Transform instance, float seconds)
+        {
+            DOTween.Sequence().AppendInterval(seconds).AppendCallback(() => { if (IsSpawned(instance) && instance) Despawn(instance); }).Play();
         }
 
         public bool IsSpawned(Transform instance)
