@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,7 +24,8 @@ public class Tile : MonoBehaviour
     }
 
     /// <summary>
-    /// An empty cell does nothing.
+    /// An empty cell does nothing. With the Mage Staff potion active the tap strikes every enemy of
+    /// the pool, each taking its share of the split damage.
     /// </summary>
     public void HitEnemy()
     {
@@ -33,7 +35,10 @@ public class Tile : MonoBehaviour
         if (enemy != null)
         {
             ClickSpell mageStaff = GameController.Instance.player.spellBook.GetSpell(SpellRegistryHelper.GetSpellConfig("Mage Staff").id) as ClickSpell;
-            mageStaff.Execute(pool, enemy);
+            foreach (Enemy target in PotionsUpgradeHelper.IsActive("PotionMageStaff") ? pool.Enemies() : new List<Enemy> { enemy })
+            {
+                mageStaff.Execute(pool, target);
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using QuataVik;
@@ -200,7 +201,7 @@ public class PrestigePotionsTests
     }
 
     [Fact]
-    public void AWatchedAdActivatesTheMageStaffPotionWhichSplitsTapDamage()
+    public void AWatchedAdActivatesTheMageStaffPotionWhichSplitsEachTapAmongAllEnemies()
     {
         TestGame.Start();
         double plain = TapLoss(1, 1);
@@ -215,8 +216,13 @@ public class PrestigePotionsTests
         Host.Call(Potion, "Watch");
         Host.Frames(2);
         Assert.True(PotionsUpgradeHelper.IsActive("PotionMageStaff"));
-        int enemies = GameController.Instance.gameLevel.pool.enemies.Count;
-        Assert.Equal(plain / enemies, TapLoss(3, 1), 6);
+        List<Enemy> enemies = GameController.Instance.gameLevel.pool.Enemies();
+        double[] hp = enemies.Select(e => e.health.currentHp).ToArray();
+        Host.Tap(3, 1);
+        for (int i = 0; i < enemies.Count; i++)
+        {
+            Assert.Equal(plain / enemies.Count, hp[i] - enemies[i].health.currentHp, 6);
+        }
     }
 
     [Fact]
