@@ -203,11 +203,14 @@ public static class Host
     }
 
     /// <summary>
-    /// The paths of the active objects under path, to find what to click or call.
+    /// The paths of the active objects under path, to find what to click or call, each with its
+    /// width where it has one and its horizontal scale where it is not 1 (how bars are drawn).
     /// </summary>
     public static string Tree(string path)
     {
-        return string.Join(Environment.NewLine, Walk(path, Find(path)).Where(p => p.Value.activeInHierarchy).Select(p => p.Key));
+        return string.Join(Environment.NewLine, Walk(path, Find(path)).Where(p => p.Value.activeInHierarchy).Select(p => p.Key
+            + (((RectTransform)p.Value.transform).rect.width > 0 ? " width " + ((RectTransform)p.Value.transform).rect.width : "")
+            + (p.Value.transform.localScale.x != 1 ? " scale " + p.Value.transform.localScale.x : "")));
     }
 
     /// <summary>

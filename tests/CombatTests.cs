@@ -214,6 +214,10 @@ public class CombatTests
         Host.Wait(2);
         Assert.False(slot.locked);
         Assert.Matches(@": [89]\.\ds$", Host.Show(Home + "LevelTimer"));
+        float TimerBar() => Host.Find(Home + "LevelTimer/progressBarForeground").GetComponent<RectTransform>().rect.width / Host.Find(Home + "LevelTimer/progressBarBackground").GetComponent<RectTransform>().rect.width;
+        Assert.InRange(TimerBar(), 0.8f, 1f);
+        Host.Wait(4);
+        Assert.InRange(TimerBar(), 0.4f, 0.6f);
         Assert.Contains(BigNumberHelper.ToString(Game.gameLevel.world.CurrencyReward()), Host.Show(Home + "LevelReward"));
 
         TestGame.ClearLevel();

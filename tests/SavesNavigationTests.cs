@@ -173,7 +173,7 @@ public class SavesNavigationTests
     private static RectTransform Page(string name) => (RectTransform)Host.Find("Canvas/Pages/Content/" + name).transform;
 
     [Fact]
-    public void TheBottomBarShowsPagesMovesItsHighlightAndUnlocksTheLaboratoryWithABadge()
+    public void TheBottomBarShowsPagesMovesItsHighlightAndUnlocksTheLaboratoryWithABadgeThatAClickClears()
     {
         string folder = TestGame.Start();
         Host.Wait(2);
@@ -193,8 +193,11 @@ public class SavesNavigationTests
         Host.Click(Bar + "HomeButton");
         Assert.Equal(0, Page("Inventory").anchoredPosition.y);
 
-        OpenBestiary();
+        Player.Level = 19;
+        GameController.Instance.player.IncreaseLevel();
         Assert.True(Active(Bar + "UpgradesButton/notification"));
+        OpenBestiary();
+        Assert.False(Active(Bar + "UpgradesButton/notification"));
         Assert.Equal(-3240, X());
         Page("Laboratory").anchoredPosition = new Vector2(3240, 500);
         Host.Click(Bar + "LibraryButton");
@@ -207,8 +210,15 @@ public class SavesNavigationTests
 
         Host.Boot(folder);
         Assert.True(Active(Bar + "LibraryButton/notification"));
-        Assert.True(Active(Bar + "UpgradesButton/notification"));
+        Assert.False(Active(Bar + "UpgradesButton/notification"));
         Assert.False(Active(Bar + "UpgradesButton/lockLabel") || Active(Bar + "LibraryButton/lockImage"));
+        Host.Click(Bar + "LibraryButton");
+        Host.Quit();
+
+        Host.Boot(folder);
+        Assert.False(Active(Bar + "LibraryButton/notification"));
+        GameController.Instance.player.spellBook.OnSchoolUnlocked();
+        Assert.True(Active(Bar + "LibraryButton/notification"));
     }
 
     [Fact]

@@ -216,7 +216,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("No coroutine started: '" + owner.name + "' is not active.");
                 return null;
             }
             var co = new Coroutine { owner = owner, name = name };
