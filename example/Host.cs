@@ -103,8 +103,8 @@ public static class Host
     }
 
     /// <summary>
-    /// What an editor-wired onClick does: the named public method of a component on that object,
-    /// with its one argument converted from text.
+    /// A public method that no button calls (such as GameController.ResetData): the named method of a
+    /// component on that object, with its one argument converted from text.
     /// </summary>
     public static void Call(string path, string method, string arg = null)
     {

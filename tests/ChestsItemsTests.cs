@@ -81,11 +81,11 @@ public class ChestsItemsTests
         return item;
     }
 
-    private static void OpenGridItem(int index, string action)
+    private static void OpenGridItem(int index, string button)
     {
-        Host.Call(Grid + "/InventoryItemSlot(Clone)[" + index + "]", "OpenItem");
+        Host.Click(Grid + "/InventoryItemSlot(Clone)[" + index + "]");
         Host.Wait(1.5);
-        Host.Call("ForegroundCanvas/ItemPopup", action);
+        Host.Click("ForegroundCanvas/ItemPopup/" + button);
         Host.Wait(1);
     }
 
@@ -220,7 +220,7 @@ public class ChestsItemsTests
         Assert.Equal(2, Host.Find(Grid).transform.childCount);
         Assert.True(Active(Grid + "/InventoryItemSlot(Clone)[1]/notification"));
 
-        OpenGridItem(0, "Equip");
+        OpenGridItem(0, "equipButton");
         Assert.False(first.isNew);
         Assert.Same(first, Items().equippedItems[0]);
         Assert.Equal(new[] { second }, Items().inventoryItems);
@@ -232,14 +232,14 @@ public class ChestsItemsTests
         Host.Wait(1.5);
         Assert.Contains("Damage +10%", Host.Show("ForegroundCanvas/ItemPopup"));
         Assert.False(Active("ForegroundCanvas/ItemPopup/equipButton"));
-        Host.Call("ForegroundCanvas/ItemPopup", "TakeOff");
+        Host.Click("ForegroundCanvas/ItemPopup/takeOffButton");
         Host.Wait(1);
         Assert.Equal(ItemType.None, Items().equippedItems[0].type);
         Assert.Equal(new[] { second, first }, Items().inventoryItems);
         Assert.Equal(2, Host.Find(Grid).transform.childCount);
         Assert.False(Active(Slots + "0/icon"));
 
-        OpenGridItem(0, "Delete");
+        OpenGridItem(0, "deleteButton");
         Assert.Equal(new[] { first }, Items().inventoryItems);
         Assert.Equal(1, Host.Find(Grid).transform.childCount);
         Assert.DoesNotContain(second, Items().equippedItems);
@@ -263,17 +263,17 @@ public class ChestsItemsTests
         Host.Wait(1.5);
         string picker = "ForegroundCanvas/ItemSlotPopup/Items/content";
         Assert.Equal(2, Host.Find(picker).transform.childCount);
-        Host.Call(picker + "/InventoryItemSlot(Clone)[1]", "OpenItem");
-        Host.Call("ForegroundCanvas/ItemSlotPopup", "Dismiss");
+        Host.Click(picker + "/InventoryItemSlot(Clone)[1]");
+        Host.Click("ForegroundCanvas/ItemSlotPopup/CloseButton");
         Host.Wait(1.5);
-        Host.Call("ForegroundCanvas/ItemPopup", "Equip");
+        Host.Click("ForegroundCanvas/ItemPopup/equipButton");
         Host.Wait(1);
         Assert.Same(second, Items().equippedItems[0]);
         Assert.Equal(1, Host.Find(Grid).transform.childCount);
         Assert.True(Active(Slots + "0/icon"));
 
         // The next free slot is locked, so the other item cannot be equipped.
-        Host.Call(Grid + "/InventoryItemSlot(Clone)", "OpenItem");
+        Host.Click(Grid + "/InventoryItemSlot(Clone)");
         Host.Wait(1.5);
         Assert.False(Active("ForegroundCanvas/ItemPopup/equipButton"));
         Assert.Equal(new[] { first }, Items().inventoryItems);
@@ -319,8 +319,8 @@ public class ChestsItemsTests
 
         // Every hit now crits, with the skills' crit multiplier plus the item's 50%.
         double crit = GameController.Instance.player.spellBook.GetSpell("MageStaff").CritDamageMultiplier() + 0.5;
-        OpenGridItem(0, "Equip");
-        OpenGridItem(0, "Equip");
+        OpenGridItem(0, "equipButton");
+        OpenGridItem(0, "equipButton");
         Assert.Equal(tap * 1.5 * 2 * crit, TapDamage(), 6);
         Assert.Equal(missile * 1.5 * crit * 2, NextGain(), 3);
 
@@ -328,7 +328,7 @@ public class ChestsItemsTests
         {
             Host.Click(Slots + i);
             Host.Wait(1.5);
-            Host.Call("ForegroundCanvas/ItemPopup", "TakeOff");
+            Host.Click("ForegroundCanvas/ItemPopup/takeOffButton");
             Host.Wait(1);
         }
         Assert.Equal(tap, TapDamage(), 6);

@@ -50,7 +50,7 @@ public class CombatTests
     {
         Host.Click(Home + "SpellSlots/Slot" + slot);
         Host.Wait(0.5);
-        Host.Call(Home + "SpellList/content/SpellUpgradePanel(Clone)[" + panel + "]", "SelectSpell");
+        Host.Click(Home + "SpellList/content/SpellUpgradePanel(Clone)[" + panel + "]/selectButton");
     }
 
     private static void SetUpgrade(string spellId, int level)

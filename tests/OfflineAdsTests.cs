@@ -83,16 +83,16 @@ public class OfflineAdsTests
     /// VIP fill; a failed ad pays the plain coins only.
     /// </summary>
     [Theory]
-    [InlineData("DontDouble", false, 1, 0, 0)]
-    [InlineData("Double", false, 2, 3, 1)]
-    [InlineData("Double", true, 1, 0, 0)]
+    [InlineData("buttonDontDouble", false, 1, 0, 0)]
+    [InlineData("buttonDouble", false, 2, 3, 1)]
+    [InlineData("buttonDouble", true, 1, 0, 0)]
     public void WelcomeBackPaysTheCoinsForTheTimeAway(string button, bool failAd, int factor, int gems, int vipFill)
     {
         Relaunch(5, false, 190);
         RewardedVideoNetwork.failAds = failAd;
         double coins = TestGame.Coins();
 
-        Host.Call(Popup, button);
+        Host.Click(Popup + "/" + button);
         Host.Wait(2);
 
         Assert.Equal(coins + factor * Fps() * AwaySeconds(), TestGame.Coins(), 6);
@@ -120,7 +120,7 @@ public class OfflineAdsTests
     public void ALongPauseSimulatesThePauseNotTheLaunchsTimeAway()
     {
         Relaunch(5, true, 100);
-        Host.Call(Popup, "DontDouble");
+        Host.Click(Popup + "/buttonDontDouble");
         Host.Wait(2);
         int level = GameController.Instance.player.data.Level;
 
@@ -153,7 +153,7 @@ public class OfflineAdsTests
     public void AFailedAdPaysNothingAndRunsNoEarlierCallersHandler()
     {
         Relaunch(5, false, 100);
-        Host.Call(Popup, "Double");
+        Host.Click(Popup + "/buttonDouble");
         Host.Wait(2);
         RewardedVideoNetwork.failAds = true;
         double coins = TestGame.Coins();

@@ -59,7 +59,7 @@ public class PrestigePotionsTests
         Host.Click(Popup + "/button");
         Assert.Equal(99, data.playerData.Level);
 
-        Host.Call(Popup, "Dismiss");
+        Host.Click(Popup + "/CloseButton");
         data.playerData.Level = 100;
         PrestigeHandler prestige = GameController.Instance.prestigeHandler;
         double runes = prestige.TurnCoinsToPrestigeCurrency(1e10 + GameController.Instance.player.spellBook.TotalUpgradeCosts());
@@ -103,14 +103,14 @@ public class PrestigePotionsTests
         Wallet.Instance.AddCurrency(CurrencyType.Type_1, 150);
         Open("Canvas/Pages/Content/Home/PrestigeButton");
 
-        Host.Call(Power, "Buy");
+        Host.Click(Power + "/buyBtton");
         Assert.Contains("rune\"> 120", Host.Show(Power));
-        Host.Call(Power, "Buy");
+        Host.Click(Power + "/buyBtton");
         Assert.Equal(50, Runes());
 
         Wallet.Instance.AddCurrency(CurrencyType.Type_1, 230);
-        Host.Call(Power, "Buy");
-        Host.Call(Power, "Buy");
+        Host.Click(Power + "/buyBtton");
+        Host.Click(Power + "/buyBtton");
 
         Assert.Equal(0, Runes());
         Assert.Equal(3, GameController.Instance.prestigeHandler.GetLevel(GameController.Instance.prestigeHandler.GetConfigByName("Energy Flow")));
@@ -152,13 +152,13 @@ public class PrestigePotionsTests
         Assert.False(Host.Find(panel + "/button").activeSelf);
 
         Host.Click("Canvas/Pages/Content/Home/SpellSlots/Slot0");
-        Host.Call("Canvas/Pages/Content/Home/SpellList/content/SpellUpgradePanel(Clone)[1]/spellUpgButton", "Buy");
+        Host.Click("Canvas/Pages/Content/Home/SpellList/content/SpellUpgradePanel(Clone)[1]/spellUpgButton/button");
 
         Assert.True(Host.Find(panel + "/button").activeSelf);
         Assert.Contains("rune\"> 100", Host.Show(panel));
         for (int i = 0; i < 4; i++)
         {
-            Host.Call(panel, "Buy");
+            Host.Click(panel + "/button");
         }
         Assert.Equal(3, data.spellSchoolData.GetLevelForSchool("Arcane"));
         Assert.Equal(500 - 100 - 120 - 160, Runes());
@@ -175,12 +175,13 @@ public class PrestigePotionsTests
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, 10);
         Open(row);
 
-        Host.Call(Potion, "Buy");
+        Host.Click(Potion + "/buyButton");
         Assert.False(PotionsUpgradeHelper.IsActive("PotionCoins"));
         Assert.Contains("Lasts 30m 00s", Host.Show(Potion));
 
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, 15);
-        Host.Call(Potion, "Buy");
+        Host.Wait(1);
+        Host.Click(Potion + "/buyButton");
         Host.Wait(2);
         Assert.Equal(5, Gems());
         Assert.Matches("activeLabel: Active|description: 29m 5[0-9]s", Host.Show(row));
@@ -208,12 +209,12 @@ public class PrestigePotionsTests
         Open("Canvas/Pages/Content/Shop/PotionMageStaff");
 
         RewardedVideoNetwork.failAds = true;
-        Host.Call(Potion, "Watch");
+        Host.Click(Potion + "/watchButton");
         Host.Frames(2);
         Assert.False(PotionsUpgradeHelper.IsActive("PotionMageStaff"));
 
         RewardedVideoNetwork.failAds = false;
-        Host.Call(Potion, "Watch");
+        Host.Click(Potion + "/watchButton");
         Host.Frames(2);
         Assert.True(PotionsUpgradeHelper.IsActive("PotionMageStaff"));
         List<Enemy> enemies = GameController.Instance.gameLevel.pool.Enemies();
@@ -235,13 +236,16 @@ public class PrestigePotionsTests
 
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, 20);
         Open("Canvas/Pages/Content/Shop/PotionCoins");
-        Host.Call(Potion, "Buy");
+        Host.Click(Potion + "/buyButton");
         coins = TestGame.Coins();
         Host.Tap(3, 1);
 
         Assert.Equal(plain * 2, TestGame.Coins() - coins, 6);
-        Host.Click("Canvas/Pages/Content/Home/SpellSlots/Slot0");
-        Host.Call("Canvas/Pages/Content/Home/SpellList/content/SpellUpgradePanel(Clone)[1]", "SelectSpell");
+        TestGame.Data().playerData.highestLevelReached = 5;
+        GameController.Instance.ForceRestartLevel();
+        Host.Wait(1.5);
+        Open("Canvas/Pages/Content/Home/SpellSlots/Slot0");
+        Host.Click("Canvas/Pages/Content/Home/SpellList/content/SpellUpgradePanel(Clone)[1]/selectButton");
         TestGame.ClearLevel();
         Host.Wait(2);
         Assert.Contains(BigNumberHelper.ToString(GameController.Instance.gameLevel.world.FarmingPerHour() * 2) + "/h", Host.Show("Canvas/Pages/Content/Home/Farming"));
@@ -263,7 +267,7 @@ public class PrestigePotionsTests
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, 20);
         Open("Canvas/Pages/Content/Shop/PotionCoins");
         Assert.Contains("Lasts 40m 00s", Host.Show(Potion));
-        Host.Call(Potion, "Buy");
+        Host.Click(Potion + "/buyButton");
         Assert.Equal(TimeSpan.FromMinutes(40), PersistentDataSync.Instance.GetTimeSpanWithName("potion_coins_timer"));
     }
 
@@ -288,7 +292,7 @@ public class PrestigePotionsTests
         Assert.InRange(PersistentDataSync.Instance.GetTimeSpanWithName("potion_coins_timer").TotalMinutes, 19.9, 20);
         // The coins of the time away and, as the potion outlasted it, as much again.
         double perSecond = GameController.Instance.gameLevel.world.FarmingPerSecond();
-        Host.Call("ForegroundCanvas/WelcomeBackPopup", "DontDouble");
+        Host.Click("ForegroundCanvas/WelcomeBackPopup/buttonDontDouble");
         Assert.InRange(TestGame.Coins(), perSecond * 4800, perSecond * 4802);
 
         // A long pause runs the potion on too, and pays its share the same way.
@@ -298,7 +302,7 @@ public class PrestigePotionsTests
         Host.Pause(false);
         Host.Wait(3);
         Assert.InRange(PersistentDataSync.Instance.GetTimeSpanWithName("potion_coins_timer").TotalMinutes, 9.8, 10);
-        Host.Call("ForegroundCanvas/WelcomeBackPopup", "DontDouble");
+        Host.Click("ForegroundCanvas/WelcomeBackPopup/buttonDontDouble");
         Assert.InRange(TestGame.Coins() - coins, perSecond * 1200, perSecond * 1202);
     }
 }

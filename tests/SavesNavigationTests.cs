@@ -115,11 +115,11 @@ public class SavesNavigationTests
             Host.Click("Canvas/TopBar/SettingsButton");
             Host.Wait(1);
             Assert.Contains(launch == 0 ? "ON" : "OFF", Host.Show(Settings));
-            Host.Call(Settings, "SwitchAudio");
+            Host.Click(Settings + "/button");
             Assert.Contains(launch == 0 ? "OFF" : "ON", Host.Show(Settings));
             Assert.Equal(launch == 0, Active(Settings + "/redBar"));
             Assert.Equal(launch == 1, Printed(() => Host.Click(Bar + "ShopButton")).Contains("[Audio] button"));
-            Assert.Contains("OpenURL: mailto:", Printed(() => Host.Call(Settings, "SendEmail")));
+            Assert.Contains("OpenURL: mailto:", Printed(() => Host.Click(Settings + "/EmailButton")));
             Host.Quit();
             Host.Boot(folder);
         }
@@ -137,7 +137,7 @@ public class SavesNavigationTests
         Wallet.Instance.AddCurrency(CurrencyType.Type_2, 20);
         Host.Click("Canvas/Pages/Content/Shop/PotionCoins");
         Host.Wait(1);
-        Host.Call("ForegroundCanvas/PotionPopup", "Buy");
+        Host.Click("ForegroundCanvas/PotionPopup/buyButton");
         Assert.Contains(sent, n => n.title == "Coins Potion is over");
         // The other potion has five minutes left after the time away: no reminder for it.
         TestGame.Data().potionsData.potions["PotionMageStaff"].isActive = true;
@@ -162,7 +162,7 @@ public class SavesNavigationTests
             Assert.Equal(level == 150, Host.Tree("ForegroundCanvas").Contains("RateUsPopup"));
             if (level == 150)
             {
-                Host.Call("ForegroundCanvas/RateUsPopup", "Dismiss");
+                Host.Click("ForegroundCanvas/RateUsPopup/CloseButton");
                 Host.Wait(1);
             }
         }
@@ -236,8 +236,8 @@ public class SavesNavigationTests
         Assert.False(low.gameObject.activeSelf);
         NavigationPopup.Instance.AddPopupToQueue("SpellSlotLockedPopup", Priority.Instant);
         Assert.True(Active("ForegroundCanvas/SpellSlotLockedPopup"));
-        Host.Call("ForegroundCanvas/SpellSlotLockedPopup", "Dismiss");
-        Host.Call("ForegroundCanvas/PrestigePopup", "Dismiss");
+        Host.Click("ForegroundCanvas/SpellSlotLockedPopup/CloseButton");
+        Host.Click("ForegroundCanvas/PrestigePopup/CloseButton");
         Host.Wait(0.5);
         Assert.False(low.gameObject.activeSelf);
         Host.Wait(1);

@@ -70,7 +70,7 @@ public class ShopTests
 
         foreach (string product in new[] { "GameProductButton(Clone)[2]", "IAPProductButton(Clone)[2]" })
         {
-            Host.Call(Products + "/" + product, product.StartsWith("Game") ? "Buy" : "Purchase");
+            Host.Click(Products + "/" + product + "/button");
             Assert.False(BuyButton(product).interactable);
             Host.Frames(2);
             Assert.True(BuyButton(product).interactable);
@@ -92,12 +92,12 @@ public class ShopTests
         for (int i = 0; i < 3; i++)
         {
             double coins = TestGame.Coins();
-            Host.Call(Products + "/GameProductButton(Clone)[" + i + "]", "Buy");
+            Host.Click(Products + "/GameProductButton(Clone)[" + i + "]/button");
             Host.Frames(2);
             Assert.Equal(coins + hour * hours[i], TestGame.Coins(), 6);
 
             double before = Gems();
-            Host.Call(Products + "/IAPProductButton(Clone)[" + i + "]", "Purchase");
+            Host.Click(Products + "/IAPProductButton(Clone)[" + i + "]/button");
             Host.Frames(2);
             Assert.Equal(before + gems[i], Gems());
         }
@@ -115,7 +115,7 @@ public class ShopTests
         double gems = Gems();
         Store.payNextPurchases = true;
 
-        Host.Call("ForegroundCanvas/SpecialOfferPopup", "Purchase");
+        Host.Click("ForegroundCanvas/SpecialOfferPopup/button");
         Host.Frames(3);
 
         Assert.True(TestGame.Data().playerData.x2CoinsPurchased);
@@ -143,7 +143,7 @@ public class ShopTests
         TextWriter console = Console.Out;
         Console.SetOut(log);
 
-        Host.Call("ForegroundCanvas/SpecialOfferPopup", "Purchase");
+        Host.Click("ForegroundCanvas/SpecialOfferPopup/button");
         Host.Frames(2);
         Host.Click(Shop + "/RestorePurchases");
         Console.SetOut(console);

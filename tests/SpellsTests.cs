@@ -78,7 +78,7 @@ public class SpellsTests
         OpenList(0);
         Assert.Equal(1, Alpha(List));
         Assert.Equal(0.5f, Alpha(List + "/gradient/canvas"));
-        Host.Call(Card + "[1]", "SelectSpell");
+        Host.Click(Card + "[1]/selectButton");
         Host.Wait(1.5);
 
         Assert.Equal("MagicMissile", TestGame.Data().playerData.GetSpellIdAtIndex(0));
@@ -98,7 +98,7 @@ public class SpellsTests
         OpenList(1);
         Assert.Matches(">20<", Host.Show("ForegroundCanvas/SpellSlotLockedPopup"));
         Assert.Equal(0, Alpha(List));
-        Host.Call("ForegroundCanvas/SpellSlotLockedPopup", "Dismiss");
+        Host.Click("ForegroundCanvas/SpellSlotLockedPopup/CloseButton");
         OpenList(0);
 
         Assert.Contains("Reach level 50", Host.Show(Card + "[2]"));
@@ -115,7 +115,7 @@ public class SpellsTests
         string buy = Card + "[1]/spellUpgButton";
         OpenList(0);
 
-        Host.Call(buy, "Buy");
+        Host.Click(buy + "/button");
         Assert.Equal(1, missile.GetLevel(upgrade.id));
         Assert.Equal(190, TestGame.Coins(), 6);
         Assert.Contains("DAMAGE: 15 <color=red> +5<", Host.Show(Card + "[1]/spellPropertiesLabel"));
@@ -123,13 +123,13 @@ public class SpellsTests
         Host.Click(List + "/MultiplierButton");
         double tenLevels = Enumerable.Range(1, 10).Sum(l => upgrade.upgradeCost * Math.Pow(upgrade.upgradeCostMultiplier, l));
         Assert.Contains(BigNumberHelper.ToString(tenLevels), Host.Show(buy + "/priceLabel"));
-        Host.Call(buy, "Buy");
+        Host.Click(buy + "/button");
         Assert.Equal(11, missile.GetLevel(upgrade.id));
         Assert.Equal(190 - tenLevels, TestGame.Coins(), 6);
 
         Host.Click(List + "/MultiplierButton");
         Assert.False(On(buy + "/button"));
-        Host.Call(buy, "Buy");
+        Host.Click(buy + "/button");
         Assert.Equal(11, missile.GetLevel(upgrade.id));
         Assert.Equal(190 - tenLevels, TestGame.Coins(), 6);
     }
@@ -153,7 +153,7 @@ public class SpellsTests
         price(24);
         OpenList(0);
         Assert.DoesNotContain("(x", Host.Show(Card + "[1]/spellPropertiesLabel"));
-        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Host.Click(Card + "[1]/spellUpgButton/button");
         Assert.Contains("DAMAGE: 260  (x2)<color=red> +10<", Host.Show(Card + "[1]/spellPropertiesLabel"));
     }
 
@@ -168,11 +168,11 @@ public class SpellsTests
         GameObject badge = Host.Find("Canvas/BottomBar/LibraryButton/notification");
         OpenList(0);
 
-        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Host.Click(Card + "[1]/spellUpgButton/button");
         Assert.False(SpellSchoolUpgradeHelper.IsUnlocked(missile.config.school));
         Assert.False(badge.activeSelf);
-        Host.Call(Card + "[1]/spellUpgButton", "Buy");
-        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Host.Click(Card + "[1]/spellUpgButton/button");
+        Host.Click(Card + "[1]/spellUpgButton/button");
 
         Assert.True(SpellSchoolUpgradeHelper.IsUnlocked(missile.config.school));
         Assert.Equal(1, unlocks);
@@ -190,20 +190,20 @@ public class SpellsTests
         Assert.Equal(SkillRegistryHelper.Registry().skills.Count, Host.Find("Canvas/Pages/Content/Laboratory/Skills").GetComponentsInChildren<SkillButton>().Length);
         Assert.False(Host.Find(Skills + "[9]/button").activeSelf);
         Assert.DoesNotContain("Critical", Host.Show(focus));
-        Host.Call(focus, "Buy");
+        Host.Click(focus + "/button");
         Assert.Equal(350, TestGame.Coins(), 6);
         Assert.Contains("Level</size> 1", Host.Show(focus));
         Assert.Contains("Chance <color=#FF4500FF><b>1%", Host.Show(focus));
 
-        Host.Call(Skills + "[7]", "Buy");
+        Host.Click(Skills + "[7]/button");
         Assert.Equal(50, TestGame.Coins(), 6);
         double discounted = 50 * Math.Pow(1.15f, 1) * 0.95f;
         Assert.Contains(BigNumberHelper.ToString(discounted), Host.Show(focus + "/priceLabel"));
         Assert.False(On(focus + "/button"));
-        Host.Call(focus, "Buy");
+        Host.Click(focus + "/button");
         Assert.Equal(1, Skill("Focus").GetLevel());
         Wallet.Instance.AddCurrency(CurrencyType.Type_0, 10);
-        Host.Call(focus, "Buy");
+        Host.Click(focus + "/button");
         Assert.Equal(2, Skill("Focus").GetLevel());
         Assert.Equal(60 - discounted, TestGame.Coins(), 4);
     }
@@ -264,7 +264,7 @@ public class SpellsTests
         Assert.False(On(mages + "[2]/button"));
         Assert.Contains("Require Level | 80", Host.Show(mages + "[2]"));
 
-        Host.Call(mages + "[1]", "ShowMage");
+        Host.Click(mages + "[1]/button");
         Host.Wait(1.5);
         Assert.False(Host.Find(Mage + "/changeMageButton").activeSelf);
         Assert.Contains("Fireball", Host.Show(Mage + "/spellPanel"));
@@ -272,14 +272,14 @@ public class SpellsTests
         Spell fireball = Spell("Fireball");
         var upgrade = fireball.config.upgradeConfigs[0];
         double spellPrice = fireball.CostNextUpgrade(upgrade, 10), skillPrice = Skill("Overpower").CostNextUpgrade(10);
-        Host.Call(Mage, "IncreaseMultiplier");
+        Host.Click(Mage + "/MultiplierButton");
         Assert.Contains("x10", Host.Show(Mage + "/multiplierLabel"));
         Assert.Contains(BigNumberHelper.ToString(spellPrice), Host.Show(Mage + "/spellPanel/spellUpgButton/priceLabel"));
         Assert.Contains(BigNumberHelper.ToString(skillPrice), Host.Show(Mage + "/skillPanel/priceLabel"));
 
         double coins = TestGame.Coins() - spellPrice - skillPrice;
-        Host.Call(Mage + "/spellPanel/spellUpgButton", "Buy");
-        Host.Call(Mage + "/skillPanel", "Buy");
+        Host.Click(Mage + "/spellPanel/spellUpgButton/button");
+        Host.Click(Mage + "/skillPanel/button");
         Assert.Equal(10, fireball.GetLevel(upgrade.id));
         Assert.Equal(10, Skill("Overpower").GetLevel());
         Assert.Equal(coins, TestGame.Coins(), 4);
@@ -297,14 +297,14 @@ public class SpellsTests
         Host.Wait(1.5);
         Assert.False(Host.Find(Mage + "/changeMagePanel").activeSelf);
 
-        Host.Call(Mage, "ChangeMage");
+        Host.Click(Mage + "/changeMageButton");
         Host.Frames(1);
         string choice = Mage + "/changeMagePanel/changeMageContent/SelectMageButton(Clone)";
         Assert.Equal(3, Host.Find(Mage + "/changeMagePanel").GetComponentsInChildren<SelectMageButton>().Length);
         Assert.False(On(choice + "[1]/button"));
         Tap();
         Assert.True(pool.TotalEnemiesHp() < full);
-        Host.Call(choice + "[0]", "SelectMage");
+        Host.Click(choice + "[0]/button");
         Host.Wait(2);
 
         Assert.Equal(full, pool.TotalEnemiesHp());
@@ -319,12 +319,12 @@ public class SpellsTests
         Func<string, bool> hint = text => Host.Show(Home + "TutorialPanel").Contains(text);
         OpenList(0);
         Assert.True(hint("Select Magic Missile"));
-        Host.Call(Card + "[1]", "SelectSpell");
+        Host.Click(Card + "[1]/selectButton");
         Host.Wait(2);
         Assert.False(hint("Missile"));
         OpenList(0);
         Assert.True(hint("Upgrade Magic Missile"));
-        Host.Call(Card + "[1]/spellUpgButton", "Buy");
+        Host.Click(Card + "[1]/spellUpgButton/button");
         Host.Wait(1);
         Assert.False(hint("Missile"));
         Host.Click(List + "/CloseButton");
@@ -341,13 +341,13 @@ public class SpellsTests
         OpenList(0);
         Assert.True(hint("Fireball is unlocked"));
         Assert.True(Host.Find(List + "/hand").activeSelf);
-        Host.Call(Card + "[2]", "SelectSpell");
+        Host.Click(Card + "[2]/selectButton");
         Host.Wait(2);
         Assert.False(hint("Fireball"));
         Assert.True(TestGame.Data().playerPreferences.GetBool("select_spell_fireball"));
         // Swapped back out, Fireball's played hint brings back neither text nor hand.
         OpenList(0);
-        Host.Call(Card + "[1]", "SelectSpell");
+        Host.Click(Card + "[1]/selectButton");
         Host.Wait(2);
         OpenList(0);
         Assert.False(hint("Fireball"));

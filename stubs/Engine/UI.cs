@@ -1,6 +1,7 @@
 // Stand-in for the game engine's UI, text, events and scenes: plain holders of the values the game sets and reads.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -93,10 +94,14 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    /// <summary>Only run-time listeners; the editor's persistent calls are the scene builder's AddListener.</summary>
+    /// <summary>
+    /// The calls the editor saved in a prefab, run first, then the run-time listeners (the scene builder's AddListener);
+    /// RemoveAllListeners leaves the saved calls, as in the engine.
+    /// </summary>
     [Serializable]
     public class UnityEvent
     {
+        [SerializeField] private List<PersistentCall> calls = new List<PersistentCall>();
         [NonSerialized] private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
@@ -104,7 +109,22 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            foreach (var call in calls) call.Invoke();
             foreach (var call in listeners.ToArray()) call();
+        }
+    }
+
+    /// <summary>A saved call: the public method of that name on a component of the target object.</summary>
+    [Serializable]
+    internal class PersistentCall
+    {
+        public GameObject target;
+        public string method;
+
+        internal void Invoke()
+        {
+            var component = target.GetComponents<Component>().First(c => c.GetType().GetMethod(method, Type.EmptyTypes) != null);
+            component.GetType().GetMethod(method, Type.EmptyTypes).Invoke(component, null);
         }
     }
 }
