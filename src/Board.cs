@@ -31,9 +31,22 @@ public class Board : MonoBehaviour
     {
         // Lean Touch raises OnFingerSet every frame a finger is down.
         LeanTouch.OnFingerSet += OnFingerSwipe;
-        // A lifted finger ends the swipe, so the next touch can hit the same tile again.
-        LeanTouch.OnFingerUp += finger => currentSelectedTile = null;
+        LeanTouch.OnFingerUp += OnFingerUp;
         StartCoroutine("UpdateTileReference");
+    }
+
+    private void OnDestroy()
+    {
+        LeanTouch.OnFingerSet -= OnFingerSwipe;
+        LeanTouch.OnFingerUp -= OnFingerUp;
+    }
+
+    /// <summary>
+    /// A lifted finger ends the swipe, so the next touch can hit the same tile again.
+    /// </summary>
+    private void OnFingerUp(LeanFinger finger)
+    {
+        currentSelectedTile = null;
     }
 
     IEnumerator UpdateTileReference()

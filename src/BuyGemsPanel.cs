@@ -16,6 +16,11 @@ public class BuyGemsPanel : MonoBehaviour
         UpdateView();
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.gameLevel.onLevelStart -= UpdateView;
+    }
+
 
     void UpdateView()
     {

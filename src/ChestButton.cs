@@ -22,8 +22,8 @@ public class ChestButton : MonoBehaviour
     public void Initialize(ChestConfig chestConfig)
     {
         config = chestConfig;
-        // Subscribes on every Initialize and never unsubscribes, so calling Initialize again adds
-        // a duplicate handler.
+        // Subscribes on every Initialize and unsubscribes only in OnDestroy, so calling Initialize
+        // again adds a duplicate handler.
         GameController.Instance.chestManager.onChestTimerUpdate += UpdateTimer;
         icon.sprite = config.closedIcon;
         chestName.text = config.chestName;
@@ -38,6 +38,12 @@ public class ChestButton : MonoBehaviour
             GameController.Instance.player.onLevelUp += UpdateView;
         }
         UpdateView();
+    }
+
+    private void OnDestroy()
+    {
+        GameController.Instance.chestManager.onChestTimerUpdate -= UpdateTimer;
+        GameController.Instance.player.onLevelUp -= UpdateView;
     }
 
     public void OpenChestPopup()

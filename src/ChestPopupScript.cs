@@ -131,6 +131,8 @@ public class ChestPopupScript : Popup
         priceLabel.text = "Start Unlock";
         button.onClick.RemoveAllListeners();
         button.onClick.AddListener(Skip);
+        // Removed first, so a collect straight after a skip does not subscribe a second time.
+        GameController.Instance.chestManager.onChestTimerUpdate -= UpdateTimer;
         GameController.Instance.chestManager.onChestTimerUpdate += UpdateTimer;
         UpdateTimer();
         TrackingSystem.Instance.SendEvent(config.name + "_Unlock", config.name + "_Unlock");

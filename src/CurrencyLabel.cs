@@ -13,7 +13,7 @@ public class CurrencyLabel : MonoBehaviour
     private double currency = 0;
     bool isRunning = false;
 
-    private void Start()
+    private void OnEnable()
     {
         currency = Wallet.Instance.GetCurrencyAmount(type);
 
@@ -28,6 +28,8 @@ public class CurrencyLabel : MonoBehaviour
         if (type == CurrencyType.Type_0) Wallet.Instance.onCurrencyType0Update -= UpdateLabel;
         if (type == CurrencyType.Type_1) Wallet.Instance.onCurrencyType1Update -= UpdateLabel;
         if (type == CurrencyType.Type_2) Wallet.Instance.onCurrencyType2Update -= UpdateLabel;
+        // Disabling stops the counting coroutine.
+        isRunning = false;
     }
 
     public void UpdateLabel()

@@ -28,6 +28,11 @@ public class CurrencyOfferPanel : MonoBehaviour
         rt.anchoredPosition = new Vector2(shownPosition.x - (rt.sizeDelta.x * 1.1f), shownPosition.y);
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.gameLevel.onLevelComplete -= ShouldShow;
+    }
+
     private double CalculateAmount()
     {
         // The offer equals 15 minutes of farming: per-second farming times 15 times 60, e.g. 2 per

@@ -8,12 +8,15 @@ using QuataVik;
 public static class ExtensionMethods
 {
     /// <summary>
+    /// One generator for every shuffle, so two shuffles in the same clock tick differ.
+    /// </summary>
+    private static System.Random rng = new System.Random();
+
+    /// <summary>
     /// In-place Fisher–Yates shuffle; lists of zero or one item are left unchanged.
     /// </summary>
     public static void Shuffle<T>(this IList<T> list)
     {
-        System.Random rng = new System.Random();
-
         int n = list.Count;
         while (n > 1)
         {

@@ -27,6 +27,12 @@ public class FarmingLabel : MonoBehaviour
         
         StartCoroutine("x2ActiveRoutine");
     }
+
+    private void OnDestroy()
+    {
+        GameController.Instance.spellCaster.onSpellSlotsUpdate -= UpdateState;
+        GameController.Instance.gameLevel.onLevelComplete -= UpdateLabel;
+    }
     
     IEnumerator x2ActiveRoutine()
     {

@@ -20,6 +20,13 @@ public class FollowTouch : MonoBehaviour
         LeanTouch.OnFingerUp += OnFingerUp;
     }
 
+    void OnDestroy()
+    {
+        LeanTouch.OnFingerDown -= OnFingerDown;
+        LeanTouch.OnFingerSet -= OnFingerSwipe;
+        LeanTouch.OnFingerUp -= OnFingerUp;
+    }
+
     void OnFingerDown(LeanFinger finger)
     {
         particle.Play();

@@ -153,6 +153,8 @@ public class GameController : MonoBehaviour
 
             if (pooly.enemies.Count > 0)
             {
+                // Debuffs run down by the step, whether no spell fires in it or several.
+                pooly.ReduceDebuffsDuration(0.1m);
                 foreach (string spellSave in PersistentDataSync.Instance.GameData().playerData.spellInventory)
                 {
                     Spell spell = Instance.player.spellBook.GetSpell(spellSave);
@@ -161,7 +163,6 @@ public class GameController : MonoBehaviour
                     // e.g. cast time 2.5 fires at 7.5, 5.0 and 2.5.
                     if (timer / (decimal) spell.CastTime() % 1 == 0 && pooly.HasEnemies())
                     {
-                        pooly.ReduceDebuffsDuration(0.1m);
                         spell.Execute(pooly, true);
                     }
                 }
@@ -204,6 +205,7 @@ public class GameController : MonoBehaviour
 
                 if (pooly.enemies.Count > 0)
                 {
+                    pooly.ReduceDebuffsDuration(0.1m);
                     foreach (string spellSave in
                         PersistentDataSync.Instance.GameData().playerData.spellInventory)
                     {

@@ -46,6 +46,12 @@ public class IAPProductButton : MonoBehaviour
         UpdateInfo();
     }
 
+    private void OnDestroy()
+    {
+        IAPSystem.Instance.onUnityIAPInitialize -= UpdateInfo;
+        IAPSystem.Instance.onUnityIAPDone -= OnPurchaseComplete;
+    }
+
     void OnPurchaseComplete()
     {
         button.interactable = true;

@@ -30,25 +30,20 @@ public class InventoryItemsData
     // returns true if item was succesfylly equipped
     public bool EquipItem(Item item)
     {
-        if (inventoryItems.Contains(item))
-        {
-            inventoryItems.Remove(item);
-        }
-
         if (!equippedItems.Contains(item))
         {
-            // Only the first slot whose type is None receives the item.
+            // Only the first slot whose type is None receives the item; with every slot taken it
+            // stays in the inventory.
             for (int i = 0; i < equippedItems.Count; i++)
             {
                 Item slotItem = equippedItems[i];
                 if (slotItem.type == ItemType.None)
                 {
+                    inventoryItems.Remove(item);
                     equippedItems[i] = item;
-                    break;
+                    return true;
                 }
             }
-
-            return true;
         }
         return false;
     }

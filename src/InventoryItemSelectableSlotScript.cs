@@ -40,6 +40,12 @@ public class InventoryItemSelectableSlotScript : MonoBehaviour
         UpdateView();
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.gameLevel.onLevelStart -= UpdateView;
+        GameController.Instance.onInventoryChanged -= UpdateView;
+    }
+
     public bool IsLocked()
     {
         ItemSlotConfig config = ItemSlotsConfigHelper.Config().slots[index];
@@ -82,6 +88,10 @@ public class InventoryItemSelectableSlotScript : MonoBehaviour
                     rarityIcon.gameObject.SetActive(true);
                     rarityIcon.sprite = itemConfig.rarityIcon;
                 }
+                else
+                {
+                    rarityIcon.gameObject.SetActive(false);
+                }
                 // An out-of-range sprite index falls back to the first sprite.
                 icon.sprite = item.spriteIndex < itemConfig.sprites.Count ? itemConfig.sprites[item.spriteIndex] : itemConfig.sprites[0];
             }
@@ -100,6 +110,7 @@ public class InventoryItemSelectableSlotScript : MonoBehaviour
     {
         item = null;
         icon.gameObject.SetActive(false);
+        rarityIcon.gameObject.SetActive(false);
     }
 
     void SetLocked()
@@ -109,6 +120,7 @@ public class InventoryItemSelectableSlotScript : MonoBehaviour
 
         item = null;
         icon.gameObject.SetActive(false);
+        rarityIcon.gameObject.SetActive(false);
     }
 
     void SetUnlocked()

@@ -36,6 +36,11 @@ public class JumpPanelScript : MonoBehaviour
         gameObject.SetActive(false);
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.gameLevel.onLevelStart -= Affordability;
+    }
+
     /// <summary>
     /// Показывает панель перепрыга уровня
     /// </summary>

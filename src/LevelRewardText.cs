@@ -15,6 +15,11 @@ public class LevelRewardText : MonoBehaviour
         UpdateLabel();
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.gameLevel.onLevelStart -= UpdateLabel;
+    }
+
     public void UpdateLabel()
     {
         label.text = "<sprite=\"currencies_100\" name=\"coin\">" + BigNumberHelper.ToString(GameController.Instance.gameLevel.world.CurrencyReward());

@@ -12,4 +12,10 @@ public class LibraryButton : RoomButton
     {
         GameController.Instance.player.spellBook.onUnlockedSchool += NotificationOn;
     }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        GameController.Instance.player.spellBook.onUnlockedSchool -= NotificationOn;
+    }
 }

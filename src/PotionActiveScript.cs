@@ -21,6 +21,11 @@ public class PotionActiveScript : MonoBehaviour
         GameController.Instance.potionsManager.onTimerUpdate += UpdateTimer;
         UpdateTimer();
     }
+
+    private void OnDestroy()
+    {
+        GameController.Instance.potionsManager.onTimerUpdate -= UpdateTimer;
+    }
     
     private void UpdateTimer()
     {

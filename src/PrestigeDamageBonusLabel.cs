@@ -16,6 +16,11 @@ public class PrestigeDamageBonusLabel : MonoBehaviour
         OnCurrencyUpdated();
     }
 
+    private void OnDestroy()
+    {
+        Wallet.Instance.onCurrencyType1Update -= OnCurrencyUpdated;
+    }
+
     private void OnCurrencyUpdated()
     {
         // The damage bonus is derived from the whole Type_1 balance.

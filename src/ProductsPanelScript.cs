@@ -45,8 +45,8 @@ public class ProductsPanelScript : MonoBehaviour
         // Waits for the end of the frame so the layout has given rt its final width.
         yield return new WaitForEndOfFrame();
 
-        // Example: width 900, 3 columns and spacing 10 give 900/3 - 2*10 = 280 per cell.
-        float size_x = (rt.sizeDelta.x / grid.constraintCount) - ((grid.constraintCount - 1) * grid.spacing.x);
+        // Example: width 900, 3 columns and spacing 10 give (900 - 2*10)/3 = 293.3 per cell.
+        float size_x = (rt.sizeDelta.x - ((grid.constraintCount - 1) * grid.spacing.x)) / grid.constraintCount;
         grid.cellSize = new Vector2(size_x, grid.cellSize.y);
     }
 }

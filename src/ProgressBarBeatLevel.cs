@@ -32,6 +32,12 @@ public class ProgressBarBeatLevel : MonoBehaviour
         StopCurrentTime();
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.gameLevel.onLevelStart -= UpdateCurrentTime;
+        GameController.Instance.gameLevel.onLevelStop -= StopCurrentTime;
+    }
+
     private void UpdateCurrentTime()
     {
         // The running flag prevents a second coroutine when onLevelStart fires while one is

@@ -16,6 +16,11 @@ public class ReachLevelToUnlockFirstSpell : MonoBehaviour
         UpdateState();
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.gameLevel.onLevelStart -= UpdateState;
+    }
+
     private void UpdateState()
     {
         // Visible by default; each branch below either sets the text or hides the hint. Ranges are

@@ -49,6 +49,11 @@ public class RoomButton : MonoBehaviour
         }
     }
 
+    protected virtual void OnDestroy()
+    {
+        GameController.Instance.player.onLevelUp -= UpdateView;
+    }
+
     private void UpdateView()
     {
         if (RequirementMet())

@@ -35,6 +35,7 @@ public class SelectMageButton : MonoBehaviour {
 		// Unlocked once the highest level reached equals or passes the requirement.
 		if (GameController.Instance.player.data.highestLevelReached >= config.levelRequired) {
 			button.interactable = true;
+			mageIcon.color = Color.white;
 		} else {
 			button.interactable = false;
 			mageIcon.color = lockedColor;

@@ -43,6 +43,12 @@ public class SkillButton : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy() {
+		Wallet.Instance.onCurrencyType0Update -= Affordability;
+		GameController.Instance.prestigeHandler.onPrestige -= UpdateSkill;
+		GameController.Instance.player.skillBook.onSkillbookUpdated -= UpdateSkill;
+	}
+
 	public void Affordability() {
 		if (Wallet.Instance.CanAfford(CurrencyType.Type_0, skill.CostNextUpgrade(SkillBook.skillUpgradeMultiplier))) {
 			button.interactable = true;

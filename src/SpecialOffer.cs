@@ -19,9 +19,14 @@ public class SpecialOffer : MonoBehaviour {
 			shine.transform.DORotate(new Vector3(0, 0, -180), 8f, RotateMode.Fast).SetLoops(-1, LoopType.Yoyo);
 		} else {
 			transform.gameObject.SetActive(false);
-			// Only subscribes while hidden; UpdatView unsubscribes once the offer is shown.
+			// Only subscribes while hidden; UpdatView unsubscribes once the offer is shown, OnDestroy
+			// if it never is.
 			GameController.Instance.gameLevel.onLevelStart += UpdatView;
 		}
+	}
+
+	void OnDestroy() {
+		GameController.Instance.gameLevel.onLevelStart -= UpdatView;
 	}
 
 	public void OpenPopup(){

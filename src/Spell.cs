@@ -298,14 +298,15 @@ public abstract class Spell
     }
     
     /// <summary>
-    /// The milestone step is 25 up to level 50, 50 up to 100, and 100 after that.
+    /// The milestone step is 25 below level 50, 50 below 100, and 100 from then on, as
+    /// CountBoosts counts them.
     /// </summary>
     public int GetNextMileStone(int level)
     {
-        if (level <= 50)
+        if (level < 50)
         {
             return 25;
-        } else if (level <= 100)
+        } else if (level < 100)
         {
             return 50;
         } else

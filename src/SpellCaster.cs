@@ -16,7 +16,7 @@ public class SpellCaster : MonoBehaviour
 
     private bool isCasting;
 
-    private void Awake()
+    private void OnEnable()
     {
         GameController.Instance.gameLevel.onLevelStart += StartLoop;
         GameController.Instance.gameLevel.onLevelStop += StopLoop;

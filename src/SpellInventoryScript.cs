@@ -8,7 +8,7 @@ public class SpellInventoryScript : MonoBehaviour
 {
     private List<SpellSlotScript> spellSlots = new List<SpellSlotScript>();
     
-    private void Awake()
+    private void OnEnable()
     {
         GameController.Instance.gameLevel.onLevelStart += OnLevelStart;
     }

@@ -64,6 +64,13 @@ public class SpellListScript : MonoBehaviour
         multiplierLabel.text = "x" + SpellBook.spellUpgradeMultiplier.ToString();
     }
 
+    private void OnDestroy()
+    {
+        GameController.Instance.onSpellOpen -= Show;
+        GameController.Instance.player.spellBook.onSpellbookUpdated -= UpdateViews;
+        GameController.Instance.gameLevel.onLevelStart -= UpdateViews;
+    }
+
     
     private void UpdateViews()
     {

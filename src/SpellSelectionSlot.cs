@@ -38,6 +38,8 @@ public class SpellSelectionSlot : MonoBehaviour {
 	public void SetUnavailable() {
 		icon.color = new Color(icon.color.r, icon.color.g, icon.color.b, 0.3f);
 
+		lockIcon.gameObject.SetActive(true);
+
 		button.interactable = false;
 	}
 }

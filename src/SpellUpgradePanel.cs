@@ -71,6 +71,10 @@ public class SpellUpgradePanel : MonoBehaviour {
 		Wallet.Instance.onCurrencyType0Update += UpdateView;
 	}
 
+	void OnDestroy() {
+		Wallet.Instance.onCurrencyType0Update -= UpdateView;
+	}
+
 	/// <summary>
 	/// Order matters: the select button state set last overrides SetUnlocked, and the "Mage Staff"
 	/// check must come after SetSelected/SetUnselected or they would undo it.

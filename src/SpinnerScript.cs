@@ -12,6 +12,6 @@ public class SpinnerScript : MonoBehaviour {
     /// Runs per physics step, so spin speed follows the fixed timestep, not frame rate.
     /// </summary>
     void FixedUpdate () {
-        rt.Rotate(new Vector3(0, 0, rt.rotation.z - 10f));
+        rt.Rotate(new Vector3(0, 0, -10f));
     }
 }

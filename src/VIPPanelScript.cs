@@ -25,10 +25,16 @@ public class VIPPanelScript : MonoBehaviour
 
     private void Start()
     {
-        // Both subscriptions are added here and never removed in this class.
+        // Both subscriptions are added here and removed in OnDestroy.
         AdsDispenser.Instance.onAdSuccessfullyShown += UpdateView;
         GameController.Instance.vipSystem.onVIPReward += OnVipReward;
         UpdateView();
+    }
+
+    private void OnDestroy()
+    {
+        AdsDispenser.Instance.onAdSuccessfullyShown -= UpdateView;
+        GameController.Instance.vipSystem.onVIPReward -= OnVipReward;
     }
 
     private void UpdateView()

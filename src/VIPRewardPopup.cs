@@ -58,7 +58,7 @@ public class VIPRewardPopup : Popup
             coinsCountDown = coinsCountDown - subCoins < 0 ? 0 : coinsCountDown - subCoins;
             gemsCountDown = gemsCountDown - subgems < 0 ? 0 : gemsCountDown - subgems;
             rewardCoinsLabel.text = coinsIcon + BigNumberHelper.ToString(coinsCountDown);
-            rewardGemsLabel.text = gemsIcon + gemsCountDown;
+            rewardGemsLabel.text = gemsIcon + BigNumberHelper.ToString(gemsCountDown);
             yield return new WaitForSeconds(.02f);
         }
         yield return new WaitForSeconds(.2f);

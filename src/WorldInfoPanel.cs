@@ -8,7 +8,7 @@ public class WorldInfoPanel : MonoBehaviour
 {
     [SerializeField] private LevelLabelScript levelLabel;
 
-    private void Awake()
+    private void OnEnable()
     {
         GameController.Instance.gameLevel.onLevelStart += UpdateLabels;
         GameController.Instance.gameLevel.onLevelComplete += OnLevelComplete;

@@ -177,6 +177,7 @@ public class ChestsItemsTests
         Assert.True(Timer(Chest("SilverChest")).TotalHours > 7.9);
         CloseOpenPopups();
         Assert.Contains("1 Rare Item", Host.Show("ForegroundCanvas/ChestRewardPopup"));
+        Assert.Empty(TestGame.DestroyedHandlers(GameController.Instance.chestManager));
 
         // The shop's panel follows: it offers the skip of the new countdown, not a second collect.
         Assert.Contains("40 TO SKIP", Host.Show(Shop + "SilverChest/price"));
@@ -243,6 +244,11 @@ public class ChestsItemsTests
         Assert.Equal(new[] { first }, Items().inventoryItems);
         Assert.Equal(1, Host.Find(Grid).transform.childCount);
         Assert.DoesNotContain(second, Items().equippedItems);
+
+        // With every slot taken nothing is equipped and the item stays in the inventory.
+        Items().equippedItems = Enumerable.Range(0, 4).Select(i => new Item(ItemType.Common)).ToList();
+        Assert.False(Items().EquipItem(first));
+        Assert.Equal(new[] { first }, Items().inventoryItems);
     }
 
     [Fact]

@@ -124,7 +124,9 @@ public class CombatTests
         Host.Wait(3);
 
         // Choosing Fireball restarts the level: Electrocute, due in a second, is not cast until
-        // the new level has run its first cast time.
+        // the new level has run its first cast time. A caster switched off and on casts again.
+        Host.Find(Home + "SpellCaster").SetActive(false);
+        Host.Find(Home + "SpellCaster").SetActive(true);
         var before = Health();
         SelectSpell(2, 2);
         Assert.Equal(new[] { "Electrocute", "EmptySpell", "Fireball", "PoisonCloud" }, Game.player.data.spellInventory);
@@ -205,6 +207,12 @@ public class CombatTests
         PlayLevel(4, 4);
         SpellSlotScript slot = Host.Find(Home + "SpellSlots/Slot0").GetComponent<SpellSlotScript>();
         Assert.True(slot.locked);
+        // The slots and the level label, switched off and on again, still follow the levels.
+        foreach (string part in new[] { "SpellSlots", "WorldInfo" })
+        {
+            Host.Find(Home + part).SetActive(false);
+            Host.Find(Home + part).SetActive(true);
+        }
 
         // Below level 5 there is no timer: a late clear still advances.
         Host.Wait(11);

@@ -101,6 +101,10 @@ public class SavesNavigationTests
         Assert.All(Enum.GetValues(typeof(CurrencyType)).Cast<CurrencyType>(), t => Assert.Equal(0, Wallet.Instance.GetCurrencyAmount(t)));
         Assert.True(canvas == null);
         Assert.Contains("gemLabel/label: 0", Host.Show("Canvas/TopBar"));
+        // What outlives the reload calls nothing of the unloaded scene.
+        GameController game = GameController.Instance;
+        Assert.Empty(TestGame.DestroyedHandlers(game, game.gameLevel, game.player, game.player.spellBook, game.player.skillBook, game.prestigeHandler,
+            game.chestManager, game.potionsManager, game.vipSystem, game.spellCaster, Wallet.Instance, AdsDispenser.Instance, IAPSystem.Instance, typeof(Lean.Touch.LeanTouch)));
         Host.Quit();
         Host.Boot(folder);
         Assert.Equal(0, Gems());
@@ -351,6 +355,14 @@ public class SavesNavigationTests
         Assert.Contains("gemLabel/label: 5", Host.Show("Canvas/TopBar"));
         Host.Wait(3);
         Assert.Contains("coinLabel/label: 1K", Host.Show("Canvas/TopBar"));
+        // A label switched off while it counts, and on again, still follows the wallet.
+        Wallet.Instance.AddCurrency(CurrencyType.Type_0, 1000);
+        Host.Frames(1);
+        Host.Find("Canvas/TopBar/coinLabel").SetActive(false);
+        Host.Find("Canvas/TopBar/coinLabel").SetActive(true);
+        Wallet.Instance.AddCurrency(CurrencyType.Type_0, 1000);
+        Host.Wait(3);
+        Assert.Contains("coinLabel/label: 3K", Host.Show("Canvas/TopBar"));
         Assert.Contains("Reach level 100 to unlock", Host.Show(Home + "PrestigeButton"));
 
         // Farming shows once the first slot holds a spell; the x2 purchase doubles it.

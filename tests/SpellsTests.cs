@@ -284,14 +284,16 @@ public class SpellsTests
         Assert.Equal(10, Skill("Overpower").GetLevel());
         Assert.Equal(coins, TestGame.Coins(), 4);
         Assert.Contains("+100%", Host.Show(Mage + "/skillPanel"));
+
+        Host.Click(Mage + "/CloseButton");
+        Host.Wait(1);
+        Assert.Empty(TestGame.DestroyedHandlers(Wallet.Instance));
     }
 
     [Fact]
     public void ChangingMageRestartsTheLevelAndClosesThePopup()
     {
-        Launch(7, 0);
-        EnemiesPool pool = GameController.Instance.gameLevel.pool;
-        double full = pool.TotalEnemiesHp();
+        Launch(49, 0);
         MagePopup popup = NavigationPopup.Instance.AddPopupToQueue("MagePopup", Priority.High) as MagePopup;
         popup.Initialize(MageRegistry.Registry().configs[0]);
         Host.Wait(1.5);
@@ -302,6 +304,17 @@ public class SpellsTests
         string choice = Mage + "/changeMagePanel/changeMageContent/SelectMageButton(Clone)";
         Assert.Equal(3, Host.Find(Mage + "/changeMagePanel").GetComponentsInChildren<SelectMageButton>().Length);
         Assert.False(On(choice + "[1]/button"));
+        Assert.NotEqual(Color.white, Host.Find(choice + "[1]/mageIcon").GetComponent<UnityEngine.UI.Image>().color);
+
+        // Reaching the Fire Mage's level unlocks its choice at the next level start, untinted.
+        GameController.Instance.player.data.highestLevelReached = 50;
+        GameController.Instance.ForceRestartLevel();
+        Host.Wait(1.5);
+        Assert.True(On(choice + "[1]/button"));
+        Assert.Equal(Color.white, Host.Find(choice + "[1]/mageIcon").GetComponent<UnityEngine.UI.Image>().color);
+
+        EnemiesPool pool = GameController.Instance.gameLevel.pool;
+        double full = pool.TotalEnemiesHp();
         Tap();
         Assert.True(pool.TotalEnemiesHp() < full);
         Host.Click(choice + "[0]/button");

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using QuataVik;
 
 /// <summary>
@@ -40,5 +42,21 @@ public static class TestGame
             Enemy enemy = GameController.Instance.gameLevel.pool.enemies[0];
             Host.Tap(enemy.position.x, enemy.position.y);
         }
+    }
+
+    /// <summary>
+    /// The handlers, as Class.Method, that the owners' events still call on destroyed objects; a
+    /// type stands for its static events.
+    /// </summary>
+    public static string[] DestroyedHandlers(params object[] owners)
+    {
+        return owners.SelectMany(owner => (owner as Type ?? owner.GetType())
+                .GetFields((owner is Type ? BindingFlags.Static : BindingFlags.Instance) | BindingFlags.Public | BindingFlags.NonPublic)
+                .Select(field => field.GetValue(owner is Type ? null : owner) as Delegate))
+            .Where(handlers => handlers != null)
+            .SelectMany(handlers => handlers.GetInvocationList())
+            .Where(handler => handler.Target is UnityEngine.Object target && target == null)
+            .Select(handler => handler.Method.DeclaringType.Name + "." + handler.Method.Name)
+            .ToArray();
     }
 }

@@ -76,9 +76,9 @@ namespace QuataVik
 
             if (timeActive.TotalSeconds > 0)
             { 
-                // The extra is the base rate over the whole absence, so that span is paid twice.
-                // The remaining time is saved as the new timer.
-                extraCoinsFarmedOffline = farmingPerSecond * timeOffline.TotalSeconds;
+                // The extra is the base rate over the absence, capped as the base is, so that span
+                // is paid twice. The remaining time is saved as the new timer.
+                extraCoinsFarmedOffline = farmingPerSecond * Math.Min(timeOffline.TotalSeconds, maxOfflineTime.TotalSeconds);
                 PersistentDataSync.Instance.SetTimeSpanWithName(potionCoins.timer_name, timeActive);
             }
             else

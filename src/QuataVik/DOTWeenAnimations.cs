@@ -93,12 +93,13 @@ namespace QuataVik
 
             label.transform.DOJump(targetPos, 0.1f, 1, duration, false).SetEase(Ease.InOutSine).OnComplete(() =>
             {
-                // Despawns only if still spawned. Alpha and colour are restored so the next spawn
-                // starts opaque and white.
+                // Despawns only if still spawned. Alpha, colour and scale are restored so the next
+                // spawn starts opaque, white and at normal size.
                 if (PoolManager.Pools["UIEffects"].IsSpawned(label.transform))
                 {
                     label.DOFade(1f, 0f);
                     label.DOColor(Color.white, 0f);
+                    label.DOScale(1f, 0f);
                     PoolManager.Pools["UIEffects"].Despawn(label.transform);
                 }               
             }).Play();
