@@ -53,30 +53,29 @@ public class Board : MonoBehaviour
     {
         // Waits for layout so that tile [0,0] has its final world position.
         yield return new WaitForEndOfFrame();
-        Tile t = tiles[0, 0];
-        referencePosition = t.GetComponent<RectTransform>().position;
+        referencePosition = tiles[0, 0].GetComponent<RectTransform>().position;
     }
 
     void AssignTiles()
     {
         tiles = new Tile[x, y];
 
-        int _x = 0;
-        int _y = 0;
+        int column = 0;
+        int row = 0;
 
         // Depends on child order: the first five tiles form row y = 0, left to right. The board
         // expects exactly 25 tiles.
         foreach(Tile t in GetComponentsInChildren<Tile>())
         {
-            t.position = new Position(_x, _y);
-            tiles[_x, _y] = t;
+            t.position = new Position(column, row);
+            tiles[column, row] = t;
 
-            _x++;
+            column++;
 
-            if(_x == x)
+            if(column == x)
             {
-                _x = 0;
-                _y++;
+                column = 0;
+                row++;
             }
         }
     }
@@ -110,14 +109,14 @@ public class Board : MonoBehaviour
             float x0 = referencePosition.x - size / 2.0f;
             float y0 = referencePosition.y + size / 2.0f;
 
-            float x_ = position.x - x0;
-            float y_ = y0 - position.y;
+            float offsetX = position.x - x0;
+            float offsetY = y0 - position.y;
 
             // Example: with size 0.65, a point 1.0 right of the corner is in column 1.
-            int x_axis = (int)(x_ / size);
-            int y_axis = (int)(y_ / size);
+            int column = (int)(offsetX / size);
+            int row = (int)(offsetY / size);
 
-            var tile = tiles[x_axis, y_axis];
+            var tile = tiles[column, row];
             
             // A tile is hit once, then not again until the finger moves to another tile.
             if(tile != null && tile != currentSelectedTile)
@@ -132,8 +131,8 @@ public class Board : MonoBehaviour
     {
         // The board spans five tiles from the top-left corner on each axis, which keeps the
         // indices above between 0 and 4.
-        if(position.x > referencePosition.x - (size / 2.0f) && position.x < referencePosition.x - (size / 2.0f) + (size * 5.0f) &&
-            position.y < referencePosition.y + (size / 2.0f) && position.y > referencePosition.y + (size / 2.0f) - (size * 5.0f))
+        if(position.x > referencePosition.x - (size / 2.0f) && position.x < referencePosition.x - (size / 2.0f) + (size * x) &&
+            position.y < referencePosition.y + (size / 2.0f) && position.y > referencePosition.y + (size / 2.0f) - (size * y))
         {
             return true;
         }

@@ -13,7 +13,7 @@ public class BoardEffect : MonoBehaviour
 {
     [SerializeField] CanvasGroup labelCanvas;
     [SerializeField] List<ParticleSystem> particles;
-    private bool isPLaying;
+    private bool isPlaying;
 
     private Vector2 startingPosition;
     private RectTransform rectT;
@@ -26,7 +26,7 @@ public class BoardEffect : MonoBehaviour
     }
     public void Activate()
     {
-        if (!isPLaying)
+        if (!isPlaying)
         {
             StartCoroutine("BloodLustEffectRoutine");
         }
@@ -34,7 +34,7 @@ public class BoardEffect : MonoBehaviour
 
     IEnumerator BloodLustEffectRoutine()
     {
-        isPLaying = true;
+        isPlaying = true;
         Sequence seq = DOTween.Sequence();
         seq.Append(labelCanvas.DOFade(1, 0.2f)); seq.Append(labelCanvas.DOFade(0, 3));
         seq.Play();
@@ -55,7 +55,7 @@ public class BoardEffect : MonoBehaviour
     /// </summary>
     public void Deactivate()
     {
-        isPLaying = false;
+        isPlaying = false;
         rectT.anchoredPosition = startingPosition;
         foreach (ParticleSystem particle in particles)
         {

@@ -29,8 +29,7 @@ public class BottomBarScript : MonoBehaviour
         yield return new WaitForSeconds(.1f);
         BottomBarButton homeButton = buttons[2];
         // The highlight takes the home button's width and keeps its own height.
-        Vector2 sizeButton = new Vector2(homeButton.GetComponent<RectTransform>().sizeDelta.x, selection.sizeDelta.y);
-        selection.sizeDelta = sizeButton;
+        selection.sizeDelta = new Vector2(homeButton.GetComponent<RectTransform>().sizeDelta.x, selection.sizeDelta.y);
         ShowPage(2);
         while (true)
         {

@@ -27,7 +27,7 @@ public class ChestPanel : MonoBehaviour
     [SerializeField] List<ChestRewardPanel> chestRewardPanels;
     ChestConfig config;
     bool unlocked;
-    private const float panelAnimationDuration = 0.4f;
+    private const float lockedBackgroundAlpha = 0.4f;
 
     public void Initialize(ChestConfig c)
     {
@@ -117,7 +117,7 @@ public class ChestPanel : MonoBehaviour
     void SetLocked()
     {
         // The locked background uses the 0.4 constant as its alpha value.
-        background.color = new Color(background.color.r, background.color.g, background.color.b, panelAnimationDuration);
+        background.color = new Color(background.color.r, background.color.g, background.color.b, lockedBackgroundAlpha);
         button.gameObject.SetActive(false);
         icon.gameObject.SetActive(false);
         descriptionLabel.gameObject.SetActive(false);

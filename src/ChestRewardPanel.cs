@@ -27,10 +27,10 @@ public class ChestRewardPanel : MonoBehaviour
     {
         // The step is fixed from the starting amount, so the count reaches zero in about 50 steps
         // of 0.05 s, roughly 2.5 s. For example, 1000 drops by 20 per step.
-        double amountToSubstract = amount / 50;
+        double amountToSubtract = amount / 50;
         while (amount > 0)
         {
-            amount -= amountToSubstract;
+            amount -= amountToSubtract;
             // Floating-point steps can overshoot below zero, so the value is clamped.
             if (amount < 0)
                 amount = 0;

@@ -9,7 +9,6 @@ public class CoinPack1 : ProductPurchase
     public override void ApplyPurchase()
     {
         Debug.Log("apply purchase coinpack1");
-        var amt = GameController.Instance.gameLevel.world.FarmingPerHour() * 6;
-        QuataVik.Wallet.Instance.AddCurrency(CurrencyType.Type_0, amt);
+        QuataVik.Wallet.Instance.AddCurrency(CurrencyType.Type_0, GameController.Instance.gameLevel.world.FarmingPerHour() * 6);
     }
 }

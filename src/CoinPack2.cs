@@ -9,7 +9,6 @@ public class CoinPack2 : ProductPurchase
     public override void ApplyPurchase()
     {
         Debug.Log("apply purchase coinpack2");
-        var amt = GameController.Instance.gameLevel.world.FarmingPerHour() * 12;
-        QuataVik.Wallet.Instance.AddCurrency(CurrencyType.Type_0, amt);
+        QuataVik.Wallet.Instance.AddCurrency(CurrencyType.Type_0, GameController.Instance.gameLevel.world.FarmingPerHour() * 12);
     }
 }

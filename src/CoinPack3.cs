@@ -9,7 +9,6 @@ public class CoinPack3 : ProductPurchase
     public override void ApplyPurchase()
     {
         Debug.Log("apply purchase coinpack3");
-        var amt = GameController.Instance.gameLevel.world.FarmingPerHour() * 48;
-        QuataVik.Wallet.Instance.AddCurrency(CurrencyType.Type_0, amt);
+        QuataVik.Wallet.Instance.AddCurrency(CurrencyType.Type_0, GameController.Instance.gameLevel.world.FarmingPerHour() * 48);
     }
 }

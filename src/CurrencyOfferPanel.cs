@@ -37,16 +37,15 @@ public class CurrencyOfferPanel : MonoBehaviour
     {
         // The offer equals 15 minutes of farming: per-second farming times 15 times 60, e.g. 2 per
         // second gives 1800.
-        var secondsWaitTime = GameController.Instance.gameLevel.world.FarmingPerSecond() * 15d;
-        var minutesWaitTime = secondsWaitTime * 60;
-        return minutesWaitTime;
+        var fifteenSecondsOfFarming = GameController.Instance.gameLevel.world.FarmingPerSecond() * 15d;
+        return fifteenSecondsOfFarming * 60;
     }
 
     private void ShouldShow()
     {
-        var timeSinceLastTimeWatched = PersistentDataSync.Instance.TimeSpanSinceDateTimeWithKey("side_coins_timer");
+        var timeSinceLastShown = PersistentDataSync.Instance.TimeSpanSinceDateTimeWithKey("side_coins_timer");
         // Shown at most once per 5 minutes and only from level 5.
-        if (GameController.Instance.player.data.Level >= unlockLevelRequired && timeSinceLastTimeWatched.TotalMinutes >= timer.TotalMinutes)
+        if (GameController.Instance.player.data.Level >= unlockLevelRequired && timeSinceLastShown.TotalMinutes >= timer.TotalMinutes)
         {
             Show();
         }
@@ -122,12 +121,12 @@ public class CurrencyOfferPanel : MonoBehaviour
 
         int iterations = 30;
         double animationAmount = amount;
-        double substract = amount / iterations;
+        double amountPerStep = amount / iterations;
 
         // Runs one step short and writes 0 explicitly so rounding cannot leave a small remainder.
         for(int i = 0; i < iterations - 1; i++)
         {
-            animationAmount -= substract;
+            animationAmount -= amountPerStep;
             amountLabel.text = BigNumberHelper.ToString(animationAmount);
             yield return new WaitForSeconds(0.065f);
         }

@@ -49,9 +49,9 @@ public class EnemiesPool
         enemiesCount = 0;
 
         // Scans every cell of the 5x5 grid; cells whose tier is None stay empty.
-        for (int x = 0; x < 5; x++)
+        for (int x = 0; x < Board.x; x++)
         {
-            for (int y = 0; y < 5; y++)
+            for (int y = 0; y < Board.y; y++)
             {
                 EnemyTier tier = config.GetEnemyTier(x, y);
 
@@ -121,11 +121,11 @@ public class EnemiesPool
                     continue;
                 }
 
-                Enemy enemyInc = GetEnemy(cX, cY);
+                Enemy neighbour = GetEnemy(cX, cY);
 
-                if (enemyInc != null)
+                if (neighbour != null)
                 {
-                    enemiesAround.Add(enemyInc);
+                    enemiesAround.Add(neighbour);
                 }
             }
         }
@@ -153,11 +153,11 @@ public class EnemiesPool
                     continue;
                 }
 
-                Enemy enemyInc = GetEnemy(cX, cY);
+                Enemy neighbour = GetEnemy(cX, cY);
 
-                if (enemyInc != null)
+                if (neighbour != null)
                 {
-                    enemiesAround.Add(enemyInc);
+                    enemiesAround.Add(neighbour);
                 }
             }
         }

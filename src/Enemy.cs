@@ -111,17 +111,17 @@ public class Enemy
     /// </summary>
     public void ReduceAllDebuffsDuration(decimal seconds)
     {
-        List<SpellDebuff> r = new List<SpellDebuff>();
+        List<SpellDebuff> remaining = new List<SpellDebuff>();
 
         foreach (SpellDebuff debuff in spellDebuffs)
         {
             debuff.duration -= seconds;
             
             if (debuff.duration > 0.1m)
-                r.Add(debuff);
+                remaining.Add(debuff);
         }
 
-        spellDebuffs = r;
+        spellDebuffs = remaining;
     }
 
     private SpellDebuff GetDebuffForSchool(SpellSchoolType school)

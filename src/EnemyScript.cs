@@ -9,7 +9,7 @@ public class EnemyScript : MonoBehaviour
     public Image enemyImage;
     public Image schoolResistanceIcon;
     
-    public OnDebuffCompleted onDebuffUpdate;
+    public OnDebuffUpdate onDebuffUpdate;
 
     public void SetHealth(double currentHp, double initialHp)
     {
@@ -34,5 +34,5 @@ public class EnemyScript : MonoBehaviour
         }
     }
 
-    public delegate void OnDebuffCompleted();
+    public delegate void OnDebuffUpdate();
 }

@@ -64,10 +64,10 @@ public class FarmingLabel : MonoBehaviour
     {
         // Multipliers stack: an active potion and the x2 purchase give 4×, so 1000/h shows as
         // 4000/h.
-        int isCoinsPotionActive = PotionsUpgradeHelper.IsActive("Coins Potion") ? 2 : 1;
-        int isIconPurchased = GameController.Instance.player.data.x2CoinsPurchased ? 2 : 1;
+        int coinsPotionMultiplier = PotionsUpgradeHelper.IsActive("Coins Potion") ? 2 : 1;
+        int x2CoinsMultiplier = GameController.Instance.player.data.x2CoinsPurchased ? 2 : 1;
 
-        double coinPerHour = GameController.Instance.gameLevel.world.FarmingPerHour() * isCoinsPotionActive * isIconPurchased;
+        double coinPerHour = GameController.Instance.gameLevel.world.FarmingPerHour() * coinsPotionMultiplier * x2CoinsMultiplier;
         farmingLabel.text = "<sprite=\"currencies_60\" name=\"coin\"> " + BigNumberHelper.ToString(coinPerHour) + "/h";
     }
 }
