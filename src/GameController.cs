@@ -122,17 +122,17 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            TimeSpan unpausedFor = AppSettings.Instance.UnpauseApp();
+            TimeSpan pausedFor = AppSettings.Instance.UnpauseApp();
 
             // Short pauses pay passive farming per second; pauses over a minute replay whole
             // levels instead.
-            if (unpausedFor.TotalSeconds > 60)
+            if (pausedFor.TotalSeconds > 60)
             {
                 Simulate();
             }
             else
             {
-                QuataVik.Wallet.Instance.AddCurrency(QuataVik.CurrencyType.Type_0, Instance.gameLevel.world.FarmingPerSecond() * unpausedFor.TotalSeconds);
+                QuataVik.Wallet.Instance.AddCurrency(QuataVik.CurrencyType.Type_0, Instance.gameLevel.world.FarmingPerSecond() * pausedFor.TotalSeconds);
             }
         }    
     }
@@ -144,26 +144,26 @@ public class GameController : MonoBehaviour
     private bool SimulateLevel(int level)
     {
         EnemyMapConfig enemyMapConfig = EnemyMapProgression.GetEnemyMapForLevel(level);
-        EnemiesPool pooly = new EnemiesPool(enemyMapConfig, level);
+        EnemiesPool pool = new EnemiesPool(enemyMapConfig, level);
 
         decimal timer = 10;
         while (timer > 0)
         {
             timer -= 0.1M;
 
-            if (pooly.enemies.Count > 0)
+            if (pool.enemies.Count > 0)
             {
                 // Debuffs run down by the step, whether no spell fires in it or several.
-                pooly.ReduceDebuffsDuration(0.1m);
+                pool.ReduceDebuffsDuration(0.1m);
                 foreach (string spellSave in PersistentDataSync.Instance.GameData().playerData.spellInventory)
                 {
                     Spell spell = Instance.player.spellBook.GetSpell(spellSave);
 
                     // A spell fires when the remaining time is a whole multiple of its cast time,
                     // e.g. cast time 2.5 fires at 7.5, 5.0 and 2.5.
-                    if (timer / (decimal) spell.CastTime() % 1 == 0 && pooly.HasEnemies())
+                    if (timer / (decimal) spell.CastTime() % 1 == 0 && pool.HasEnemies())
                     {
-                        spell.Execute(pooly, true);
+                        spell.Execute(pool, true);
                     }
                 }
             }
@@ -192,7 +192,7 @@ public class GameController : MonoBehaviour
             levelLimit = 1000;
 
         EnemyMapConfig enemyMapConfig = EnemyMapProgression.GetEnemyMapForLevel(Instance.player.data.Level);
-        EnemiesPool pooly = new EnemiesPool(enemyMapConfig, Instance.player.data.Level);
+        EnemiesPool pool = new EnemiesPool(enemyMapConfig, Instance.player.data.Level);
         decimal timer = 10;
         // Si levelLimit == 0 == No simula
         if (levelLimit > 0)
@@ -203,17 +203,17 @@ public class GameController : MonoBehaviour
             {
                 timer -= 0.1M;
 
-                if (pooly.enemies.Count > 0)
+                if (pool.enemies.Count > 0)
                 {
-                    pooly.ReduceDebuffsDuration(0.1m);
+                    pool.ReduceDebuffsDuration(0.1m);
                     foreach (string spellSave in
                         PersistentDataSync.Instance.GameData().playerData.spellInventory)
                     {
                         Spell spell = Instance.player.spellBook.GetSpell(spellSave);
 
-                        if (timer / (decimal) spell.CastTime() % 1 == 0 && pooly.HasEnemies())
+                        if (timer / (decimal) spell.CastTime() % 1 == 0 && pool.HasEnemies())
                         {
-                            spell.Execute(pooly, true);
+                            spell.Execute(pool, true);
                         }
                     }
                 }
@@ -228,7 +228,7 @@ public class GameController : MonoBehaviour
 
                     Instance.player.data.Level++;
                     enemyMapConfig = EnemyMapProgression.GetEnemyMapForLevel(Instance.player.data.Level);
-                    pooly = new EnemiesPool(enemyMapConfig, Instance.player.data.Level);
+                    pool = new EnemiesPool(enemyMapConfig, Instance.player.data.Level);
                     timer = 10;
                 }
             }

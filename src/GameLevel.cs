@@ -57,9 +57,7 @@ public class GameLevel
 
         // Coins scale with the share of one enemy's health removed; the world reward is split
         // evenly over the enemies spawned, and each of the two bonuses doubles it.
-        double coins = world.BaseCurrencyReward() / pool.enemiesCount * extraPotion * extraCoins * percentage;
-
-        return coins;
+        return world.BaseCurrencyReward() / pool.enemiesCount * extraPotion * extraCoins * percentage;
     }
 
     public void OnEnemyDies(EnemyConfig config)

@@ -54,7 +54,7 @@ public class InventoryItemsData
         {
             Item slotItem = equippedItems[i];
             // Reference comparison, so only this exact instance is cleared from its slot.
-            if ((object)slotItem == (object)item)
+            if (slotItem == item)
             {
                 equippedItems[i] = new Item(ItemType.None);
                 break;
@@ -73,7 +73,7 @@ public class InventoryItemsData
         for (int i = 0; i < equippedItems.Count; i++)
         {
             Item slotItem = equippedItems[i];
-            if ((object)slotItem == (object)item)
+            if (slotItem == item)
             {
                 equippedItems[i] = new Item(ItemType.None);
                 break;

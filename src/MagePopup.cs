@@ -55,7 +55,7 @@ public class MagePopup : Popup
         {
             if (c.mageName != "EmptyMage")
             {
-                SelectMageButton b = Instantiate(selectButtonPrefab).GetComponent<SelectMageButton>();
+                SelectMageButton b = Instantiate(selectButtonPrefab);
                 b.Initialize(c);
                 b.onSelectMage      = SelectMage;
                 // False keeps the prefab's local layout instead of preserving its world position.

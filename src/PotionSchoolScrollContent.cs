@@ -20,7 +20,7 @@ public class PotionSchoolScrollContent : MonoBehaviour
                 continue;
             }
 
-            SpellSchoolUpgradePanel panel = Instantiate(spellSchoolUpgradePanel).GetComponent<SpellSchoolUpgradePanel>();
+            SpellSchoolUpgradePanel panel = Instantiate(spellSchoolUpgradePanel);
             panel.transform.SetParent(scrollContent, false);
             panel.Initialize(p);
         }

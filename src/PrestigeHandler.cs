@@ -89,10 +89,9 @@ public class PrestigeHandler
     public double CalculatePrestigeCurrency()
     {
         SpellBook book = GameController.Instance.player.spellBook;
-        double upgradeAmount = QuataVik.Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_0);
-        upgradeAmount += book.TotalUpgradeCosts();
-        var prestigeCurrency = TurnCoinsToPrestigeCurrency(upgradeAmount);
-        return prestigeCurrency;
+        double coins = QuataVik.Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_0);
+        coins += book.TotalUpgradeCosts();
+        return TurnCoinsToPrestigeCurrency(coins);
     }
 
     public int GetRequiredLevel()
@@ -163,14 +162,14 @@ public class PrestigeHandler
         var level = GetLevel(config);
         var step = 20;
 
-        var calc = 0;
+        var increase = 0;
         double cost = 100;
 
         // Each step costs 20 more than the last: 100, 120, 160, 220; level n costs 100 + 10n(n+1).
         for(int i = 0; i < level; i++)
         {
-            calc += step;
-            cost += calc;
+            increase += step;
+            cost += increase;
         }
 
         return cost;

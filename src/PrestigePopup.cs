@@ -27,7 +27,7 @@ public class PrestigePopup : Popup {
         GameController.Instance.gameLevel.onLevelStart += UpdateView;
 
         // The power view is created once per popup, from the first prestige power config.
-        PrestigePower power = GameObject.Instantiate<PrestigePower>(prestigePowerPrefab).GetComponent<PrestigePower>();
+        PrestigePower power = GameObject.Instantiate(prestigePowerPrefab);
         power.transform.SetParent(canvas.transform, false);
         PrestigePowerConfig powerConfig = GameController.Instance.prestigeHandler.Progression().configs[0];
         power.Initialize(powerConfig);

@@ -26,7 +26,7 @@ public class ProductPanelScript : MonoBehaviour
 
     private void Start()
     {
-        IAPSystem.Instance.onUnityIAPDone += OnPurchaseComplese;
+        IAPSystem.Instance.onUnityIAPDone += OnPurchaseComplete;
         icon.sprite = productConfig.icon;
         descriptionLabel.text = product.metadata.localizedDescription;
         priceLabel.text = product.metadata.localizedPriceString;
@@ -34,13 +34,13 @@ public class ProductPanelScript : MonoBehaviour
 
     private void OnDestroy()
     {
-        IAPSystem.Instance.onUnityIAPDone -= OnPurchaseComplese;
+        IAPSystem.Instance.onUnityIAPDone -= OnPurchaseComplete;
     }
 
     /// <summary>
     /// Turns the button back on after any IAP completes, not only this product's.
     /// </summary>
-    private void OnPurchaseComplese()
+    private void OnPurchaseComplete()
     {
         button.interactable = true;
     }

@@ -21,7 +21,7 @@ public class ProductsPanelScript : MonoBehaviour
         foreach (var config in QuataVik.IAPSystem.Instance.gameProducts)
         {
 
-            GameProductButton productPanel = GameObject.Instantiate(gameProductButtonPrefab).GetComponent<GameProductButton>();
+            GameProductButton productPanel = GameObject.Instantiate(gameProductButtonPrefab);
             productPanel.transform.SetParent(transform, false);
             productPanel.Initialize(config);
         }
@@ -31,7 +31,7 @@ public class ProductsPanelScript : MonoBehaviour
             // SpecialOffer1 gets no button in this list.
             if (config.name != "SpecialOffer1")
             {
-                IAPProductButton productPanel = GameObject.Instantiate(IAPProductButtonPrefab).GetComponent<IAPProductButton>();
+                IAPProductButton productPanel = GameObject.Instantiate(IAPProductButtonPrefab);
                 productPanel.transform.SetParent(transform, false);
                 productPanel.Initialize(config);
             }

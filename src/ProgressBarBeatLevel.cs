@@ -68,7 +68,7 @@ public class ProgressBarBeatLevel : MonoBehaviour
 
             // Progress assumes a 10 second full bar, e.g. 4.5s left gives 0.45 of the width;
             // clamped at 0 when time runs out.
-            var progress = Mathf.Max(0, gameLevel.currentTime / 10);
+            var progress = Mathf.Max(0, gameLevel.currentTime / GameLevel.timeToUnlockNextLevel);
             progressBarForeground.rectTransform.sizeDelta = new Vector2(progress * barWidth, progressBarForeground.rectTransform.rect.height);
             timerLabel.text = Mathf.Max(0, gameLevel.currentTime).ToString("0.0") + "s";
         }
