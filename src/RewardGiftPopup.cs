@@ -8,7 +8,7 @@ public class RewardGiftPopup : AutoPopup
 {
     [SerializeField] private TextMeshProUGUI rewardLabel;
     [SerializeField] private Image background;
-    private double countDownAmount;
+    private double rewardAmount;
     private CurrencyType currency;
 
     public void Initialize(CurrencyType curr, double amount)
@@ -16,7 +16,7 @@ public class RewardGiftPopup : AutoPopup
         currency = curr;
         // The popup dismisses itself two seconds after it appears.
         dismissAfterDelay = 2.0f;
-        countDownAmount = amount;
+        rewardAmount = amount;
         rewardLabel.text = Wallet.Instance.GetCurrencyIconAssets60ToString(currency) + " " + BigNumberHelper.ToString(amount);
     }
 
@@ -26,6 +26,6 @@ public class RewardGiftPopup : AutoPopup
         background.transform.DORotate(new Vector3(0f, 0f, -180f), 3f, RotateMode.Fast).SetLoops(-1, LoopType.Incremental);
         // The reward is added in Start, so Initialize must run first or an amount of 0 is
         // credited.
-        Wallet.Instance.AddCurrency(currency, countDownAmount);
+        Wallet.Instance.AddCurrency(currency, rewardAmount);
     }
 }

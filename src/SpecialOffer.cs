@@ -19,14 +19,14 @@ public class SpecialOffer : MonoBehaviour {
 			shine.transform.DORotate(new Vector3(0, 0, -180), 8f, RotateMode.Fast).SetLoops(-1, LoopType.Yoyo);
 		} else {
 			transform.gameObject.SetActive(false);
-			// Only subscribes while hidden; UpdatView unsubscribes once the offer is shown, OnDestroy
+			// Only subscribes while hidden; UpdateView unsubscribes once the offer is shown, OnDestroy
 			// if it never is.
-			GameController.Instance.gameLevel.onLevelStart += UpdatView;
+			GameController.Instance.gameLevel.onLevelStart += UpdateView;
 		}
 	}
 
 	void OnDestroy() {
-		GameController.Instance.gameLevel.onLevelStart -= UpdatView;
+		GameController.Instance.gameLevel.onLevelStart -= UpdateView;
 	}
 
 	public void OpenPopup(){
@@ -35,11 +35,11 @@ public class SpecialOffer : MonoBehaviour {
         TrackingSystem.Instance.SendEvent(EventNames.OpenPopup + "SpecialOfferPopup");
     }
 
-	void UpdatView() {
+	void UpdateView() {
 		if (ShouldShow()) {
 			transform.gameObject.SetActive(true);
 			shine.transform.DORotate(new Vector3(0, 0, -180), 8f, RotateMode.Fast).SetLoops(-1, LoopType.Yoyo);
-			GameController.Instance.gameLevel.onLevelStart -= UpdatView;
+			GameController.Instance.gameLevel.onLevelStart -= UpdateView;
 		}
 	}
 

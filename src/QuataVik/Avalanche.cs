@@ -27,7 +27,7 @@ namespace QuataVik
             {
                 // The effect is offset from the corner tile so it lands near the middle of the 2x2
                 // block.
-                Vector2 spawnPos = (Vector2)(GameController.Instance.board.GetTile(pos.x, pos.y).transform.position + new Vector3(0.35f, -0.35f, 0f));
+                Vector2 spawnPos = GameController.Instance.board.GetTile(pos.x, pos.y).transform.position + new Vector3(0.35f, -0.35f, 0f);
                 ShowVFX(spawnPos);
             }
 

@@ -20,11 +20,10 @@ namespace QuataVik
         {
             // Both axes are drawn from 0..4, covering every tile; the effect still plays on an
             // empty tile.
-            Position pos = new Position(UnityEngine.Random.Range(0, 5), UnityEngine.Random.Range(0, 5));
+            Position pos = new Position(UnityEngine.Random.Range(0, Board.x), UnityEngine.Random.Range(0, Board.y));
             if (!isSimulation)
             {
-                Vector2 pos1 = GameController.Instance.board.GetTile(pos.x, pos.y).transform.position;
-                ShowVFX(pos1);
+                ShowVFX(GameController.Instance.board.GetTile(pos.x, pos.y).transform.position);
             }
 
             Enemy enemy = pool.GetEnemy(pos.x, pos.y);

@@ -26,14 +26,14 @@ namespace QuataVik
             seq.Play();
         }
 
-        public static Sequence ShowEnlarge(Transform t, float startingDeltay = 0, bool isLooping = false)
+        public static Sequence ShowEnlarge(Transform t, float startingDelay = 0, bool isLooping = false)
         {
             // -1 makes the sequence repeat indefinitely.
-            int loopType = isLooping ? -1 : 0;
-            Sequence seq = DOTween.Sequence().SetLoops(loopType);
+            int loops = isLooping ? -1 : 0;
+            Sequence seq = DOTween.Sequence().SetLoops(loops);
             // The delay sits inside the sequence, so when looping it comes before every double
             // pulse.
-            seq.AppendInterval(startingDeltay);
+            seq.AppendInterval(startingDelay);
             seq.Append(t.DOScale(1.2f, 0.25f));
             seq.Append(t.DOScale(1.0f, 0.25f));
             seq.Append(t.DOScale(1.2f, 0.25f));
@@ -150,13 +150,13 @@ namespace QuataVik
             float minScaleX = 0.7f;
             float maxScaleY = 1.3f;
 
-            float minScaleY = 0.85f;
-            float maxScaleX = 1.05f;
+            float secondScaleX = 0.85f;
+            float secondScaleY = 1.05f;
 
             Sequence effect = DOTween.Sequence();
             effect.Append(t.DOScale(new Vector3(minScaleX, maxScaleY, 0), 0.075f));
             effect.Append(t.DOScale(new Vector3(1, 1, 0), 0.075f));
-            effect.Append(t.DOScale(new Vector3(minScaleY, maxScaleX, 0), 0.075f));
+            effect.Append(t.DOScale(new Vector3(secondScaleX, secondScaleY, 0), 0.075f));
             effect.Append(t.DOScale(new Vector3(1, 1, 0), 0.075f));
             effect.AppendCallback(() => 
             {
@@ -170,10 +170,10 @@ namespace QuataVik
         /// </summary>
         public static void CharacterMovementAnimation(Transform t)
         {
-            float scaleUpX = 1.05f;
+            float scaleUpY = 1.05f;
 
             Sequence seq = DOTween.Sequence().SetLoops(-1, LoopType.Yoyo);
-            seq.Append(t.DOScaleY(scaleUpX, 1.4f));
+            seq.Append(t.DOScaleY(scaleUpY, 1.4f));
             seq.Play();
         }
 

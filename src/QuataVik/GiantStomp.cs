@@ -21,11 +21,10 @@ namespace QuataVik
         {
             // The centre x comes from 1..3, so x-1 and x+1 stay within 0..4; y may be any row from
             // 0..4.
-            Position pos = new Position(UnityEngine.Random.Range(1, 4), UnityEngine.Random.Range(0, 5));
+            Position pos = new Position(UnityEngine.Random.Range(1, 4), UnityEngine.Random.Range(0, Board.y));
             if (!isSimulation)
             {
-                Vector2 pos1 = GameController.Instance.board.GetTile(pos.x, pos.y).transform.position;
-                ShowVFX(pos1);
+                ShowVFX(GameController.Instance.board.GetTile(pos.x, pos.y).transform.position);
             }
 
             List<Position> positions = new List<Position>();

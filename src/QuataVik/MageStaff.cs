@@ -33,14 +33,13 @@ namespace QuataVik
             if (GameController.Instance.gameLevel.currentTime <= finalRage.Duration())
             {
                 // A DamageIncrease of 50 gives a factor of 1.5.
-                double percent = 1 + (finalRage.DamageIncrease() / 100);
-                damage *= percent;
+                damage *= 1 + (finalRage.DamageIncrease() / 100);
             }
 
             if (GameController.Instance.isBloodLustActive)
             {
-                Skill bl = GameController.Instance.player.skillBook.GetSkillByName("Blood Lust");
-                damage *= 1 + bl.DamageIncrease() / 100;
+                Skill bloodLust = GameController.Instance.player.skillBook.GetSkillByName("Blood Lust");
+                damage *= 1 + bloodLust.DamageIncrease() / 100;
             }
 
             var all = EnemyUpgradeHelper.GetAllDamageMultiplierForEnemyUpgrade(enemy.config);
@@ -59,8 +58,8 @@ namespace QuataVik
             // damage unchanged.
             damage *= 1 + (dualWield.DamageIncrease() / 100);
 
-            var cSchoolMultiplier = EnemyUpgradeHelper.GetSchoolMultiplierForEnemyUpgrade(enemy.config, SpellSchool());
-            damage *= 1 + cSchoolMultiplier;
+            var schoolMultiplier = EnemyUpgradeHelper.GetSchoolMultiplierForEnemyUpgrade(enemy.config, SpellSchool());
+            damage *= 1 + schoolMultiplier;
             // The crit is applied last, after every additive bonus has been multiplied in.
             if (isCrit)
             {

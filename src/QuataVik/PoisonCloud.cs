@@ -15,9 +15,9 @@ namespace QuataVik
         public override void HighLight()
         {
             // Highlights every tile, which is the same area Execute covers.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Board.x; i++)
             {
-                for (int j = 0; j < 5; j++)
+                for (int j = 0; j < Board.y; j++)
                 {
                     var tile = GameController.Instance.board.GetTile(i, j);
                     tile.Highlight();
@@ -32,9 +32,9 @@ namespace QuataVik
                 ShowVFX(GameController.Instance.board.GetTile(2, 2).transform.position);
             }
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Board.x; i++)
             {
-                for (int j = 0; j < 5; j++)
+                for (int j = 0; j < Board.y; j++)
                 {
                     Enemy enemy = pool.GetEnemy(i, j);
                     double damage = Damage();
