@@ -373,6 +373,6 @@ public class CombatTests
         Assert.False(stomp.activeSelf || claws.activeSelf);
         Game.player.spellBook.GetSpell("GiantStomp").Execute(Pool);
         Assert.True(stomp.activeSelf);
-        Assert.Single(Host.Find("Board").GetComponentsInChildren<GianStompScript>(true));
+        Assert.Single(Host.Find("Board").GetComponentsInChildren<GiantStompScript>(true));
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 
-public class GianStompScript : MonoBehaviour {
+public class GiantStompScript : MonoBehaviour {
 
     [SerializeField]
     private Image feet;

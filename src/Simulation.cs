@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using QuataVik;
 
-public class Simulatoin : MonoBehaviour {
+public class Simulation : MonoBehaviour {
 
     void Start() {
         // Started by name, so renaming SimulationRoutine breaks this without a compile error.
