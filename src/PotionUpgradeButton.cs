@@ -8,8 +8,8 @@ using UnityEngine.UI;
 /// </summary>
 public class PotionUpgradeButton : MonoBehaviour
 {
-    public delegate void OnUpdatedUpdatePanel();
-    public OnUpdatedUpdatePanel onViewUpdate;
+    public delegate void OnViewUpdate();
+    public OnViewUpdate onViewUpdate;
 
     [SerializeField] private Image background;
     [SerializeField] private TextMeshProUGUI levelLabel;

@@ -23,7 +23,7 @@ public abstract class Spell
         {
             var effect = PoolManager.Pools["SpellEffects"].Spawn(config.fxEffects[0].transform);
             effect.SetParent(GameController.Instance.board.transform, false);
-            effect.SetPositionAndRotation(new Vector2(pos.x, pos.y), Quaternion.identity);
+            effect.SetPositionAndRotation(pos, Quaternion.identity);
             // Back to the pool once the longest effect animation (Giant Stomp's 0.7 s) has ended.
             PoolManager.Pools["SpellEffects"].Despawn(effect, 0.7f);
         }
@@ -208,11 +208,8 @@ public abstract class Spell
 
     public float CritChanceIncrease()
     {
-        float critChanceSkill = 0;
-
-        Skill skillProperty = GameController.Instance.player.skillBook.GetSkillByName("Focus");
-        critChanceSkill = skillProperty.ChanceToActivate();
-        return critChanceSkill;
+        Skill skillFocus = GameController.Instance.player.skillBook.GetSkillByName("Focus");
+        return skillFocus.ChanceToActivate();
     }
 
     /// <summary>
@@ -223,10 +220,10 @@ public abstract class Spell
         Skill skillFocus = GameController.Instance.player.skillBook.GetSkillByName("Focus");
         double damageIncreaseSkillFocus = skillFocus.DamageIncrease();
 
-        Skill skillProperty = GameController.Instance.player.skillBook.GetSkillByName("Mighty Blow");
-        double damageIncreaseSkillProperty = skillProperty.DamageIncrease();
+        Skill skillMightyBlow = GameController.Instance.player.skillBook.GetSkillByName("Mighty Blow");
+        double damageIncreaseSkillMightyBlow = skillMightyBlow.DamageIncrease();
 
-        float critDamage = 1f + (float)((damageIncreaseSkillFocus + damageIncreaseSkillProperty) / 100f);
+        float critDamage = 1f + (float)((damageIncreaseSkillFocus + damageIncreaseSkillMightyBlow) / 100f);
         return critDamage;
     }
 
@@ -266,9 +263,9 @@ public abstract class Spell
     /// </summary>
     public void Reset()
     {
-        foreach (SpellUpgradeConfig config in config.upgradeConfigs)
+        foreach (SpellUpgradeConfig upgradeConfig in config.upgradeConfigs)
         {
-            PersistentDataSync.Instance.GameData().spellsProgressData.spellProgressLevels[this.config.id].upgradeLevel[config.id] = 0;
+            PersistentDataSync.Instance.GameData().spellsProgressData.spellProgressLevels[config.id].upgradeLevel[upgradeConfig.id] = 0;
         }
     }
     
@@ -301,7 +298,7 @@ public abstract class Spell
     /// The milestone step is 25 below level 50, 50 below 100, and 100 from then on, as
     /// CountBoosts counts them.
     /// </summary>
-    public int GetNextMileStone(int level)
+    public int GetNextMilestone(int level)
     {
         if (level < 50)
         {

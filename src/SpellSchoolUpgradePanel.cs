@@ -20,8 +20,8 @@ public class SpellSchoolUpgradePanel : MonoBehaviour
     [SerializeField] private ScaleDownButton button;
     private SpellSchoolUpgradeConfig school;
 
-    public delegate void OnUpdatedUpdatePanel();
-    public OnUpdatedUpdatePanel onViewUpdate;
+    public delegate void OnViewUpdate();
+    public OnViewUpdate onViewUpdate;
 
     /// <summary>
     /// Must be called before Start, which reads school.

@@ -103,7 +103,7 @@ public class SpellUpgradeButton : MonoBehaviour
     public void UpdateView()
     {
         var level = spell.GetLevel(upgradeConfig.id);
-        var milestone = spell.GetNextMileStone(level);
+        var milestone = spell.GetNextMilestone(level);
         var remainder = spell.GetModulo(level, milestone);
 
         if(spellUpgradeButtonRT != null)
@@ -125,8 +125,8 @@ public class SpellUpgradeButton : MonoBehaviour
             var currentLevel = spell.GetLevel(upgradeConfig.id);
             // One purchase adds spellUpgradeMultiplier levels, matching the cost quoted for that
             // many levels.
-            var addLevel = currentLevel + SpellBook.spellUpgradeMultiplier;
-            spell.SetLevel(upgradeConfig.id, addLevel);
+            var newLevel = currentLevel + SpellBook.spellUpgradeMultiplier;
+            spell.SetLevel(upgradeConfig.id, newLevel);
 
             // Unlocking a school is checked after the level change so the new level counts.
             var unlockSchool = SpellSchoolUpgradeHelper.UnlockSpellSchoolForSpell(spell);

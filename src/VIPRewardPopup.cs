@@ -51,12 +51,12 @@ public class VIPRewardPopup : Popup
         // Each step removes one fiftieth, so the count-down takes about fifty steps of 0.02
         // seconds; with zero reward the loop is skipped.
         var subCoins = coins / 50;
-        var subgems = gems / 50;
+        var subGems = gems / 50;
         while (coinsCountDown > 0 || gemsCountDown > 0)
         {
             // Clamped at zero so rounding never shows a negative amount.
             coinsCountDown = coinsCountDown - subCoins < 0 ? 0 : coinsCountDown - subCoins;
-            gemsCountDown = gemsCountDown - subgems < 0 ? 0 : gemsCountDown - subgems;
+            gemsCountDown = gemsCountDown - subGems < 0 ? 0 : gemsCountDown - subGems;
             rewardCoinsLabel.text = coinsIcon + BigNumberHelper.ToString(coinsCountDown);
             rewardGemsLabel.text = gemsIcon + BigNumberHelper.ToString(gemsCountDown);
             yield return new WaitForSeconds(.02f);

@@ -176,12 +176,12 @@ public class WelcomeBackPopup : Popup {
 
         double amount = doubleOfflineFarm;
         // Step count grows with size, e.g. 50,000 gives 20 steps of 2,500 each, about 0.4 s.
-        int sub = amount < 10000 ? 10 : amount < 100000 ? 20 : amount < 1000000 ? 30 : 50;
-        double substract = doubleOfflineFarm / sub;
-        // Runs sub - 1 steps; the last step is written as an exact 0 to avoid a rounding
+        int steps = amount < 10000 ? 10 : amount < 100000 ? 20 : amount < 1000000 ? 30 : 50;
+        double amountPerStep = doubleOfflineFarm / steps;
+        // Runs steps - 1 times; the last step is written as an exact 0 to avoid a rounding
         // remainder.
-        for (int i = 0; i < sub - 1; i++) {
-            amount -= substract;
+        for (int i = 0; i < steps - 1; i++) {
+            amount -= amountPerStep;
             doubleCoinsString = Wallet.Instance.GetCurrencyIconAssets100ToString(CurrencyType.Type_0) + " " + BigNumberHelper.ToString(amount);
             yield return new WaitForSeconds(.02f);
         }
@@ -202,10 +202,10 @@ public class WelcomeBackPopup : Popup {
         buttonDouble.interactable = false;
 
         double amount = offlineFarm;
-        int sub = amount < 10000 ? 10 : amount < 100000 ? 20 : amount < 1000000 ? 30 : 50;
-        double substract = offlineFarm / sub;
-        for (int i = 0; i < sub - 1; i++) {
-            amount -= substract;
+        int steps = amount < 10000 ? 10 : amount < 100000 ? 20 : amount < 1000000 ? 30 : 50;
+        double amountPerStep = offlineFarm / steps;
+        for (int i = 0; i < steps - 1; i++) {
+            amount -= amountPerStep;
             coinsLabel.text = Wallet.Instance.GetCurrencyIconAssets100ToString(CurrencyType.Type_0) + " " + BigNumberHelper.ToString(amount);
             yield return new WaitForSeconds(.02f);
         }
