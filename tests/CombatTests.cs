@@ -66,7 +66,7 @@ public class CombatTests
     /// <summary>
     /// A guaranteed crit through an equipped item of 100% crit chance.
     /// </summary>
-    private static void EquipCritItem()
+    internal static void EquipCritItem()
     {
         Item item = new Item(ItemType.Common);
         item.properties = new List<ItemProperty> { new ItemProperty(ItemPropertyType.CritChance, 100) };

@@ -41,7 +41,7 @@ public class OfflineAdsTests
         return Wallet.Instance.GetCurrencyAmount(CurrencyType.Type_2);
     }
 
-    private static double Fps()
+    private static double FarmingPerSecond()
     {
         return GameController.Instance.gameLevel.world.FarmingPerSecond();
     }
@@ -95,7 +95,7 @@ public class OfflineAdsTests
         Host.Click(Popup + "/" + button);
         Host.Wait(2);
 
-        Assert.Equal(coins + factor * Fps() * AwaySeconds(), TestGame.Coins(), 6);
+        Assert.Equal(coins + factor * FarmingPerSecond() * AwaySeconds(), TestGame.Coins(), 6);
         Assert.Equal(gems, Gems());
         Assert.Equal(vipFill, TestGame.Data().vipData.fillLevel);
         Assert.Equal("", Host.Show("ForegroundCanvas"));
@@ -111,7 +111,7 @@ public class OfflineAdsTests
         Host.Away(0.5);
         Host.Pause(false);
 
-        Assert.InRange(TestGame.Coins() - coins, Fps() * 30, Fps() * 31);
+        Assert.InRange(TestGame.Coins() - coins, FarmingPerSecond() * 30, FarmingPerSecond() * 31);
         Host.Wait(1.5);
         Assert.Equal("", Host.Show("ForegroundCanvas"));
     }
@@ -187,7 +187,7 @@ public class OfflineAdsTests
         ClearLevelFromLevelFive();
         Assert.True(OfferShown());
         double coins = TestGame.Coins();
-        double amount = Fps() * 900;
+        double amount = FarmingPerSecond() * 900;
 
         Host.Click(Offer + "/GetButton");
         Host.Frames(2);
@@ -237,7 +237,7 @@ public class OfflineAdsTests
         Host.Click(GemsAd);
         Host.Frames(2);
         Assert.True(Host.Find(Vip + "/CollectButton").activeSelf);
-        double coins = TestGame.Coins() + Fps() * 7200;
+        double coins = TestGame.Coins() + FarmingPerSecond() * 7200;
 
         Host.Click(Vip + "/CollectButton");
         Host.Wait(1.5);

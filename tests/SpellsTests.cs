@@ -63,12 +63,6 @@ public class SpellsTests
         return hp - enemy.health.currentHp;
     }
 
-    // An item of +100% crit chance pins the crit roll.
-    private static void EquipCritRing()
-    {
-        TestGame.Data().inventoryItemsData.EquipItem(new Item(ItemType.Common) { properties = new System.Collections.Generic.List<ItemProperty> { new ItemProperty(ItemPropertyType.CritChance, 100) } });
-    }
-
     [Fact]
     public void SelectingASpellForAnOpenSlotPutsItThereAndTheSlotCastsIt()
     {
@@ -222,7 +216,7 @@ public class SpellsTests
 
         Skill("Focus").SetLevel(10);
         Assert.Equal(10, Spell("MagicMissile").CritChance());
-        EquipCritRing();
+        CombatTests.EquipCritItem();
         Assert.Equal(5 * 2, Tap());
         Skill("Mighty Blow").SetLevel(10);
         Assert.Equal(5 * 3, Tap());
@@ -245,7 +239,7 @@ public class SpellsTests
         Skill("Blood Lust").SetLevel(90);
         Tap();
         Assert.False(GameController.Instance.isBloodLustActive);
-        EquipCritRing();
+        CombatTests.EquipCritItem();
         Tap();
         Assert.True(GameController.Instance.isBloodLustActive);
         Assert.Equal(damage * 6, missile.Damage(), 6);

@@ -1,4 +1,4 @@
-// Stands in for the rewarded-video ad network behind AdsDispenser (namespace as the first commit's
+// Stands in for the rewarded-video ad network behind AdsDispenser (namespace as the game's
 // `using UnityEngine.Advertisements` and ShowResult): an ad is always available, and a shown ad
 // reports one frame later that it was watched to the end, unless a test makes it fail.
 using System;

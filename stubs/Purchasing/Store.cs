@@ -1,5 +1,5 @@
-// Stands in for the engine's in-app purchasing store behind QuataVik.IAPSystem (namespace as the
-// first commit's `using UnityEngine.Purchasing`): it lists the products the game asks for with the
+// Stands in for the engine's in-app purchasing store behind QuataVik.IAPSystem (namespace as
+// IAPSystem's `using UnityEngine.Purchasing`): it lists the products the game asks for with the
 // description and price of its own catalogue.json, initializes one frame later, and answers
 // every purchase unpaid (failed) unless a test's own code has set payNextPurchases.
 using System;
