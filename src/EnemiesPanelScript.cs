@@ -10,7 +10,7 @@ public class EnemiesPanelScript : MonoBehaviour
     [SerializeField] private WeaknessPanel weaknessPanelPrefab;
     [SerializeField] private float panelHeight = 150;
 
-    private const double upgradePrice = 50;
+    public const double upgradePrice = 50;
 
     private List<WeaknessPanel> panels = new List<WeaknessPanel>();
     private List<EnemyConfig> panelEnemies = new List<EnemyConfig>();

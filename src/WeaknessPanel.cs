@@ -48,7 +48,7 @@ public class WeaknessPanel : MonoBehaviour
     /// </summary>
     public void Affordability()
     {
-        if (Wallet.Instance.CanAfford(CurrencyType.Type_2, 50))
+        if (Wallet.Instance.CanAfford(CurrencyType.Type_2, EnemiesPanelScript.upgradePrice))
         {
             canvas.alpha = 1f;
             button.interactable = true;
