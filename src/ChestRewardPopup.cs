@@ -26,7 +26,7 @@ public class ChestRewardPopup : Popup
         {
             Wallet.Instance.AddCurrency(reward.Key, reward.Value);
 
-            ChestRewardPanel panel = Instantiate(rewardPanelPrefab).GetComponent<ChestRewardPanel>();
+            ChestRewardPanel panel = Instantiate(rewardPanelPrefab);
             panel.transform.SetParent(rewardsContent, false);
             panel.Initialize(reward.Key, reward.Value);
             rewardPanels.Add(panel);

@@ -29,7 +29,7 @@ public class EnemiesPanelScript : MonoBehaviour
 
                 foreach (EnemyUpgrade upgrade in PersistentDataSync.Instance.GameData().enemiesData.GetEnemyData(config).upgrades)
                 {
-                    WeaknessPanel panel = Instantiate(weaknessPanelPrefab).GetComponent<WeaknessPanel>();
+                    WeaknessPanel panel = Instantiate(weaknessPanelPrefab);
                     panel.transform.SetParent(transform, false);
                     panel.index = index;
                     panel.GetComponentInChildren<ScaleDownButton>().onClick.AddListener(() => Buy(config, panel.index));

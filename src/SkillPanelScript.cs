@@ -20,7 +20,7 @@ public class SkillPanelScript : MonoBehaviour
         {
             foreach (SkillConfig config in SkillRegistryHelper.Registry().skills)
             {
-                SkillButton button = Instantiate(skillButtonPrefab).GetComponent<SkillButton>();
+                SkillButton button = Instantiate(skillButtonPrefab);
                 button.transform.SetParent(transform, false);
                 button.Initialize(config);
                 buttonsCount++;

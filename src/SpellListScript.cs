@@ -53,7 +53,7 @@ public class SpellListScript : MonoBehaviour
             Spell spell = spellbook.GetSpell(config.id);
 
             SpellUpgradePanel instance =
-                Instantiate(spellUpgradePanel).GetComponent<SpellUpgradePanel>();
+                Instantiate(spellUpgradePanel);
             instance.transform.SetParent(content, false);
             instance.Initialize(spell.config);
             // Choosing a spell in a panel closes the list.

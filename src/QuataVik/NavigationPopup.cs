@@ -129,7 +129,7 @@ namespace QuataVik {
 
 			foreach(Popup p in registry.popups) {
 				if (p.name == name) {
-					result = GameObject.Instantiate(p).GetComponent<Popup>();
+					result = GameObject.Instantiate(p);
 					result.name = p.name;
 					result.transform.SetParent(CanvasTransform(), false);
 
