@@ -116,8 +116,8 @@ public abstract class Spell
             Skill skillBloodLust = GameController.Instance.player.skillBook.GetSkillByName("Blood Lust");
             if (skillBloodLust.GetLevel() > 0)
             {
-                float r = UnityEngine.Random.Range(0, 100);
-                if (r <= skillBloodLust.ChanceToActivate())
+                float roll = UnityEngine.Random.Range(0, 100);
+                if (roll <= skillBloodLust.ChanceToActivate())
                 {
                     GameController.Instance.ActivateBloodLust();
                 }        
@@ -223,8 +223,7 @@ public abstract class Spell
         Skill skillMightyBlow = GameController.Instance.player.skillBook.GetSkillByName("Mighty Blow");
         double damageIncreaseSkillMightyBlow = skillMightyBlow.DamageIncrease();
 
-        float critDamage = 1f + (float)((damageIncreaseSkillFocus + damageIncreaseSkillMightyBlow) / 100f);
-        return critDamage;
+        return 1f + (float)((damageIncreaseSkillFocus + damageIncreaseSkillMightyBlow) / 100f);
     }
 
     public SpellSchoolType SpellSchool()
