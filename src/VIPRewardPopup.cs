@@ -33,10 +33,10 @@ public class VIPRewardPopup : Popup
         var gemsImageTag = Wallet.Instance.GetCurrencyIconAssets100ToString(CurrencyType.Type_2);
         rewardCoinsLabel.text = coinsImageTag + BigNumberHelper.ToString(coins);
         rewardGemsLabel.text = gemsImageTag + BigNumberHelper.ToString(gems);
-        StartCoroutine("AniationRoutine");
+        StartCoroutine("AnimationRoutine");
     }
 
-    private IEnumerator AniationRoutine()
+    private IEnumerator AnimationRoutine()
     {
         yield return new WaitForSeconds(.3f);
         // Currency is credited before the count-down, so the wallet holds the reward whatever
