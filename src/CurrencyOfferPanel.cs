@@ -37,8 +37,7 @@ public class CurrencyOfferPanel : MonoBehaviour
     {
         // The offer equals 15 minutes of farming: per-second farming times 15 times 60, e.g. 2 per
         // second gives 1800.
-        var fifteenSecondsOfFarming = GameController.Instance.gameLevel.world.FarmingPerSecond() * 15d;
-        return fifteenSecondsOfFarming * 60;
+        return GameController.Instance.gameLevel.world.FarmingPerSecond() * 15d * 60;
     }
 
     private void ShouldShow()
